@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.MainScripts
+{
+	/// <summary>
+	/// Empty component with no behaviour.
+	/// </summary>
+	public class Loading : MonoBehaviour
+	{
+	}
+}

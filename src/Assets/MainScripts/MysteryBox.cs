@@ -1,0 +1,96 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.MainScripts
+{
+    /// <summary>
+    /// Same countdown as LuckyWheel, but for BonusTimer and TimeToUseBonus; it is started again
+    /// when a box is opened.
+    /// </summary>
+    public class MysteryBox : Singleton<MysteryBox>
+    {
+        private bool isFocus;
+
+        private void Start()
+        {
+            if (Singleton<GameData>.Instance.BonusTimer < Singleton<GameData>.Instance.TimeToUseBonus)
+            {
+                ContinueLuckyTimer();
+            }
+            else
+            {
+                StartLuckyTimer();
+            }
+        }
+
+        public void ContinueLuckyTimer()
+        {
+            StartCoroutine(LuckyTimerTick());
+        }
+
+        public void StartLuckyTimer()
+        {
+            Singleton<GameData>.Instance.BonusTimer = Singleton<GameData>.Instance.TimeToUseBonus;
+            Singleton<GameData>.Instance.Save();
+            StartCoroutine(LuckyTimerTick());
+        }
+
+        private IEnumerator LuckyTimerTick()
+        {
+            // Ends at -1. Unscaled waits keep it ticking during pause.
+            while (Singleton<GameData>.Instance.BonusTimer >= 0)
+            {
+                Singleton<GameData>.Instance.BonusTimer--;
+
+                yield return new WaitForSecondsRealtime(1);
+            }
+        }
+        public static System.DateTime GetDateTime(string _name, System.DateTime _defaultValue)
+        {
+            return System.DateTime.Parse(GetString(_name, _defaultValue.ToString()));
+        }
+
+        public static void SetDateTime(string _name, System.DateTime _value)
+        {
+            SetString(_name, _value.ToString());
+        }
+
+        public static string GetString(string _name, string _defaultValue = "")
+        {
+            if (!PlayerPrefs.HasKey(_name))
+                SetString(_name, _defaultValue);
+
+            return PlayerPrefs.GetString(string.Format("{0}", _name), _defaultValue);
+        }
+
+        public static void SetString(string _name, string _value)
+        {
+            PlayerPrefs.SetString(string.Format("{0}", _name), _value);
+            PlayerPrefs.Save();
+        }
+        
+        
+        /// <summary>
+        /// Uses the "dateTime" key to measure time spent away; only the hours, minutes and seconds
+        /// of the difference are subtracted.
+        /// </summary>
+        private void OnApplicationFocus(bool hasFocus)
+        {
+            isFocus = hasFocus;
+            if (isFocus)
+            {
+                var defDateTime = GetDateTime("dateTime", System.DateTime.Today);
+
+                var f1 = System.DateTime.Now.AddDays(-defDateTime.Day).AddHours(-defDateTime.Hour).AddMinutes(-defDateTime.Minute)
+                    .AddSeconds(-defDateTime.Second);
+
+                Singleton<GameData>.Instance.BonusTimer -= (f1.Second + f1.Minute * 60 + f1.Hour * 60 * 60);
+            }
+            else
+            {
+                SetDateTime("dateTime", System.DateTime.Now);
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
+{
+    /// <summary>
+    /// Reading a missing key adds an empty inner dictionary, so lookups grow the map. This indexer
+    /// has no setter.
+    /// </summary>
+    public new Dictionary<T2, T3> this[T1 key]
+    {
+        get
+        {
+            if (!ContainsKey(key))
+            {
+                Add(key, new Dictionary<T2, T3>());
+            }
+
+            Dictionary<T2, T3> _returnval;
+            TryGetValue(key, out _returnval);
+
+            return _returnval;
+        }
+    }
+
+    /// <summary>
+    /// Never adds entries. Returns false when the outer key is missing.
+    /// </summary>
+    public bool ContainsKey(T1 key1, T2 key2)
+    {
+        Dictionary<T2, T3> _returnval;
+        TryGetValue(key1, out _returnval);
+
+        if (_returnval == null)
+        {
+            return false;
+        }
+
+        return _returnval.ContainsKey(key2);
+    }
+}
