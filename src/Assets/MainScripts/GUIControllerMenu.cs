@@ -1,5 +1,4 @@
 using System;
-using GameBase;
 using VALRABEX.Plugins.Rewards;
 using UnityEngine;
 using UnityEngine.SceneManagement;

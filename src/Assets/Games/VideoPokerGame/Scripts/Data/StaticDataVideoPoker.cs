@@ -126,7 +126,7 @@ namespace Assets.Games.VideoPokerGame.Scripts.Data
             var flush = FlushCheck();
             if (straight && flush)
                 if (_cardList[0].Value == 13 && _cardList[_cardList.Length - 1].Value == 1)
-                    return CardCombo.Royal_flush;
+                    return CardCombo.Flush_Royal;
                 else
                     return CardCombo.Straigh_flush;
 
@@ -150,7 +150,7 @@ namespace Assets.Games.VideoPokerGame.Scripts.Data
 
             a = CountCheck(0, 2);
             if (a == 0)
-                return CardCombo.nothing;
+                return CardCombo.None;
             if (CountCheck(a, 2) != 0)
                 return CardCombo.Two_pair;
 
@@ -166,7 +166,7 @@ namespace Assets.Games.VideoPokerGame.Scripts.Data
                     case 13:
                         return CardCombo.Pair_kings;
                     default:
-                        return CardCombo.nothing;
+                        return CardCombo.None;
             }
         }
 
