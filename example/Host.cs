@@ -74,18 +74,19 @@ namespace Example
         }
 
         /// <summary>
-        /// Finds an active object by name, or by a path whose last names must match the object
-        /// and its parents ("PanelVip/CloseButton").
+        /// Finds an active object by name, or by a path of names: the last is the object's, the
+        /// others those of its ancestors, in order ("PanelVip/CloseButton").
         /// </summary>
         public static GameObject Find(string path)
         {
             var names = path.Trim('/').Split('/');
-            return Engine.Objects.Where(g => g.activeInHierarchy).FirstOrDefault(g =>
+            return Engine.Objects.Where(g => g.activeInHierarchy && g.name == names[names.Length - 1]).FirstOrDefault(g =>
             {
-                var t = g.transform;
-                for (var i = names.Length - 1; i >= 0; i--, t = t.parent)
+                var t = g.transform.parent;
+                for (var i = names.Length - 2; i >= 0; i--, t = t.parent)
                 {
-                    if (t == null || t.name != names[i]) return false;
+                    while (t != null && t.name != names[i]) t = t.parent;
+                    if (t == null) return false;
                 }
                 return true;
             });

@@ -217,7 +217,7 @@ namespace Assets.MainScripts
 				else
 				{
 					var reward = GetBoxReward();
-					Singleton<GameManager>.Instance.AddMoney(reward);
+					// The popup stores the reward and pays it when closed.
 					InfoReward.SetText(reward, false, "Mystery box\nYour reward:");
 					// Restarting the timer resets BonusTimer to its full length, which blocks the
 					// box again on the next TimerAction tick.

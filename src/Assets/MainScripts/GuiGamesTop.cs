@@ -52,8 +52,8 @@ namespace Assets.MainScripts
 		public void Start()
 		{
 
-			ResumeButton.onClick.RemoveAllListeners();
-			ResumeButton.onClick.AddListener(() =>
+			ExitButton.onClick.RemoveAllListeners();
+			ExitButton.onClick.AddListener(() =>
 			{
 				SetActiveExitLobby(true);
 			});
@@ -114,8 +114,7 @@ namespace Assets.MainScripts
 				}
 			}
 
-			// This replaces the Resume handler bound above, so Resume closes the popup and
-			// unpauses the game.
+			// Resume closes the popup and unpauses the game.
 			ResumeButton.onClick.RemoveAllListeners();
 			ResumeButton.onClick.AddListener(() =>
 			{

@@ -22,6 +22,7 @@ namespace Assets.MainScripts
 			{
 				gameObject.SetActive(false);
 				Singleton<GameManager>.Instance.AddMoney(_reward);
+				_reward = 0;
 			});
 		}
 
@@ -30,8 +31,7 @@ namespace Assets.MainScripts
 			PopupText.text = text;
 			if (!isInfo)
 			{
-				// In info mode the previous _reward is kept, so closing still pays whatever was
-				// stored last.
+				// In info mode nothing is stored, so closing pays nothing.
 				_reward = reward;
 			}
 			PopupRewardText.text = reward.ToString();
