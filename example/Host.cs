@@ -130,7 +130,8 @@ namespace Example
                     case Image i when i.enabled:
                         if (i.sprite != null) parts.Add("sprite " + i.sprite.name);
                         if (i.fillAmount < 1) parts.Add("fill " + Number(i.fillAmount));
-                        if (!IsWhite(i.color)) parts.Add("colour " + i.color);
+                        if (i.color.a == 0) parts.Add("transparent");
+                        else if (!IsWhite(i.color)) parts.Add("colour " + i.color);
                         break;
                     case Slider s:
                         parts.Add("slider " + Number(s.value) + " of " + Number(s.minValue) + ".." + Number(s.maxValue));

@@ -18,6 +18,7 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene("Menu", Menu);
+            Engine.RegisterScene("PokerGame", PokerGame);
         }
 
         /// <summary>Builds the persistent objects and loads the menu (or the scene named).</summary>

@@ -204,8 +204,8 @@ public class CombinationsController : MonoBehaviour
                     {
                         if (cardsInOrder.Find(a => a.value.ToString() == "c5") != null)
                         {
-                            // For the wheel the top card is the five, stored as 4.
-                            this.curCombinationCardValue = 4;
+                            // For the wheel the top card is the five, stored as 3.
+                            this.curCombinationCardValue = 3;
                             isAceStreet = true;
                         }
                     }
@@ -239,24 +239,24 @@ public class CombinationsController : MonoBehaviour
 
         if (this.streetStartCardValue != -1)
         {
-            // Converts the start value into the straight's top card, the start plus 4.
-            this.curCombinationCardValue = this.streetStartCardValue + 4;
+            // The start value is the straight's top card.
+            this.curCombinationCardValue = this.streetStartCardValue;
         }
         else
         {
             if (isAceStreet)
             {
-                // The wheel is flagged with start 12 so the straight checks see a straight.
-                this.streetStartCardValue = 12;
+                // The wheel's top card is the five (3), so it ranks below every other straight.
+                this.streetStartCardValue = 3;
             }
         }
     }
 
     private void CheckRoyalFlush()
     {
-        // Requires a flush and a straight starting at 8. It does not check that both use the same
-        // cards.
-        if (!(this.isFiveCardOneSuit && this.streetStartCardValue == 8))
+        // Requires a flush and a straight up to the ace (12). It does not check that both use the
+        // same cards.
+        if (!(this.isFiveCardOneSuit && this.streetStartCardValue == 12))
         {
             return;
         }
@@ -266,8 +266,8 @@ public class CombinationsController : MonoBehaviour
 
     private void CheckStraightFlush()
     {
-        // Any flush plus any straight other than the start-8 case counts as a straight flush here.
-        if (!(this.isFiveCardOneSuit && this.streetStartCardValue != 8 && this.streetStartCardValue != -1))
+        // Any flush plus any straight other than the ace-high one counts as a straight flush here.
+        if (!(this.isFiveCardOneSuit && this.streetStartCardValue != 12 && this.streetStartCardValue != -1))
         {
             return;
         }

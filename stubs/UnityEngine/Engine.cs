@@ -100,11 +100,15 @@ namespace UnityEngine
             _destroyQueue.Clear();
         }
 
-        /// <summary>The app loses focus and quits, as on a phone; PlayerPrefs are written.</summary>
+        /// <summary>
+        /// The app loses focus and quits, as on a phone: then every object is destroyed, the
+        /// newest first, and PlayerPrefs are written.
+        /// </summary>
         public static void Quit()
         {
             foreach (var b in Behaviours().Where(b => b.isActiveAndEnabled)) Send(b, "OnApplicationFocus", false);
             foreach (var b in Behaviours().Where(b => b.isActiveAndEnabled)) Send(b, "OnApplicationQuit");
+            foreach (var go in Enumerable.Reverse(_objects.Where(o => o.transform.parent == null).ToList())) DestroyNow(go);
             PlayerPrefs.Save();
         }
 

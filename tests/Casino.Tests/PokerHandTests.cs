@@ -31,6 +31,8 @@ namespace Casino.Tests
         [InlineData("c2 h, c7 h", "c9 h, j h, k h, c4 d, c5 c", 5)]
         [InlineData("j c, j d", "j h, c9 s, c9 c, c4 d, c5 h", 6)]
         [InlineData("j c, j d", "j h, j s, c9 c, c4 d, c5 h", 7)]
+        [InlineData("c6 s, c7 s", "c8 s, c9 s, c10 s, c2 d, k h", 8)]
+        [InlineData("c10 s, j s", "q s, k s, a s, c2 d, c3 h", 9)]
         public void RanksEachHand(string hole, string board, int rank)
         {
             Assert.Equal(rank, Check(hole, board).curCombinationRange);

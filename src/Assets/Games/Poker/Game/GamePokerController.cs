@@ -70,7 +70,7 @@ namespace Assets.Games.Poker.Game
         private int _countEndGame = 0;
         private void Awake()
         {
-            ShopMenu = ShopPanelGo.GetComponentInChildren<ShopMenu>();
+            ShopMenu = ShopPanelGo.GetComponentInChildren<ShopMenu>(true);
             if (GameData.Instance)
             {
                 BigBlind = GameData.Instance.LocationDataPoker.Locations[GameData.Instance.SelectedIdLocation].Stack;
