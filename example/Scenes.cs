@@ -19,6 +19,7 @@ namespace Example
         {
             Engine.RegisterScene("Menu", Menu);
             Engine.RegisterScene("PokerGame", PokerGame);
+            Engine.RegisterScene("VideoPokerGame", VideoPokerGame);
         }
 
         /// <summary>Builds the persistent objects and loads the menu (or the scene named).</summary>
