@@ -20,6 +20,7 @@ namespace Example
             Engine.RegisterScene("Menu", Menu);
             Engine.RegisterScene("PokerGame", PokerGame);
             Engine.RegisterScene("VideoPokerGame", VideoPokerGame);
+            Engine.RegisterScene("BlackJackGame", BlackJackGame);
         }
 
         /// <summary>Builds the persistent objects and loads the menu (or the scene named).</summary>

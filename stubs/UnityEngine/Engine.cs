@@ -253,8 +253,8 @@ namespace UnityEngine
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
                 foreach (var c in go.components.ToList()) DestroyNow(c);
                 go.destroyed = true;
-                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
-                _objects.Remove(go);
+                if (go.transform.parent != null) go.transform.parent.children.RemoveAll(t => ReferenceEquals(t, go.transform));
+                _objects.RemoveAll(g => ReferenceEquals(g, go));
             }
             else if (o is Component c)
             {
@@ -265,7 +265,7 @@ namespace UnityEngine
                     if (b.awoken) Send(b, "OnDestroy");
                 }
                 c.destroyed = true;
-                if (c is not Transform) c.owner?.components.Remove(c);
+                if (c is not Transform) c.owner?.components.RemoveAll(x => ReferenceEquals(x, c));
             }
             else o.destroyed = true;
         }

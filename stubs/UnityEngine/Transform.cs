@@ -46,7 +46,7 @@ namespace UnityEngine
             var wasActive = gameObject.activeInHierarchy;
             Vector3 position = this.position, scale = lossyScale;
             Quaternion rotation = this.rotation;
-            if (_parent != null) _parent.children.Remove(this);
+            if (_parent != null) _parent.children.RemoveAll(t => ReferenceEquals(t, this));
             _parent = newParent;
             if (newParent != null) newParent.children.Add(this);
             if (worldPositionStays)
