@@ -34,7 +34,7 @@ namespace Example
             game.Deck.transform.localPosition = new Vector3(500, 300, 0);
             game.Deck.CardPrefabs = card;
             game.Players = new[] { Seat("Dealer", game.transform, 200), Seat("Player", game.transform, -200) };
-            game.BetPanel = Add<ChipsPanel>("BetPanel", game.transform);
+            game.BetPanel = Sprite("BetPanel", game.transform, "Chips/panel").gameObject.AddComponent<ChipsPanel>();
             foreach (var chip in new[] { 5, 10, 25, 50, 100, 500 })
                 OnClick(Add<Button>("Chip" + chip, game.BetPanel.transform), () => game.Players[1].AddBet(chip));
             game.CurrentBetGameObject = Child("CurrentBet", game.transform);

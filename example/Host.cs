@@ -143,9 +143,11 @@ namespace Example
                         parts.Add(b.interactable ? "button" : "button (not interactable)");
                         break;
                     case SpriteRenderer r:
-                        if (r.sprite != null) parts.Add("sprite " + r.sprite.name);
+                        if (r.sprite != null) parts.Add("sprite " + r.sprite.name + " " + Number(r.sprite.rect.width) + "x" + Number(r.sprite.rect.height));
                         if (!IsWhite(r.color)) parts.Add("colour " + r.color);
                         parts.Add("at " + go.transform.position + " scale " + go.transform.localScale);
+                        if (go.transform.eulerAngles != Vector3.zero) parts.Add("rotation " + go.transform.eulerAngles);
+                        if (r.sortingOrder != 0) parts.Add("order " + r.sortingOrder);
                         break;
                     case TextMesh m:
                         parts.Add("\"" + m.text + "\"");

@@ -21,6 +21,7 @@ namespace Example
             Engine.RegisterScene("PokerGame", PokerGame);
             Engine.RegisterScene("VideoPokerGame", VideoPokerGame);
             Engine.RegisterScene("BlackJackGame", BlackJackGame);
+            Engine.RegisterScene("Components", Components);
         }
 
         /// <summary>Builds the persistent objects and loads the menu (or the scene named).</summary>

@@ -52,13 +52,13 @@ namespace Example
             foreach (var amount in new[] { 100, 500, 1000 })
                 OnClick(Add<Button>("Bet" + amount, game.transform), () => game.bet_incr(amount));
             OnClick(Add<Button>("ExitToMenuButton", game.transform), game.ExitToMenu);
-            game.ChipsPanelVideoPoker = Add<ChipsPanelVideoPoker>("ChipsPanel", game.transform);
+            game.ChipsPanelVideoPoker = Sprite("ChipsPanel", game.transform, "VideoPoker/chips").gameObject.AddComponent<ChipsPanelVideoPoker>();
         }
 
         private static SpriteRenderer Sprite(string name, Transform parent, string sprite)
         {
             var renderer = Add<SpriteRenderer>(name, parent);
-            renderer.sprite = Load<Sprite>(sprite);
+            if (sprite != null) renderer.sprite = Load<Sprite>(sprite);
             return renderer;
         }
     }
