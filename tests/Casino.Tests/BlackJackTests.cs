@@ -56,6 +56,73 @@ namespace Casino.Tests
             Assert.True(Shown("DealButton"));
         }
 
+        /// <summary>Plays rounds, standing at once, until the button is offered on the first two cards.</summary>
+        private static void DealUntil(string button)
+        {
+            for (var i = 0; i < 60; i++)
+            {
+                Do("click DealButton", "wait 6");
+                if (Shown(button)) return;
+                Do("click StandButton", "wait 3");
+            }
+            Assert.Fail(button + " was never offered");
+        }
+
+        [Fact]
+        public void DoubleDoublesTheStakeAndTakesOneCard()
+        {
+            StartTable();
+            DealUntil("DoubleButton");
+            var hand = Game.Players[1].Hands[0];
+            Assert.Contains(hand.Sum, new[] { 10, 11 });
+            var money = DataBlackJack.Instance.Money;
+            Do("click DoubleButton");
+            Assert.Equal(200, hand.Bet);
+            Assert.Equal(money - 100, DataBlackJack.Instance.Money);
+            Do("wait 1");
+            Assert.Equal(3, hand.Cards.Count);
+            Assert.False(Shown("HitButton"));
+        }
+
+        [Fact]
+        public void SplitPlaysTwoHands()
+        {
+            StartTable();
+            DealUntil("SplitButton");
+            var player = Game.Players[1];
+            var money = DataBlackJack.Instance.Money;
+            Do("click SplitButton", "wait 4");
+            Assert.Equal(money - 100, DataBlackJack.Instance.Money);
+            Assert.True(player.IsSplit);
+            Assert.Equal(2, player.Hands[0].Cards.Count);
+            Assert.Equal(100, player.Hands[1].Bet);
+            Do("click StandButton", "wait 1");
+            Assert.Equal(1, player.CurrentHand);
+            Assert.Equal(2, player.Hands[1].Cards.Count);
+        }
+
+        [Fact]
+        public void EveryFifthRoundShowsAnInterstitial()
+        {
+            StartTable();
+            MIBEVO_Show.Instance.show_on_timer = false;
+            var output = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                for (var i = 1; i <= 5; i++)
+                {
+                    Do("click DealButton", "wait 6", "click StandButton", "wait 8");
+                    Assert.Equal(i < 5 ? 0 : 1, output.ToString().Split("Ad: interstitial shown").Length - 1);
+                }
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+        }
+
         [Theory]
         [InlineData(new[] { 1, 9 }, 20)]
         [InlineData(new[] { 13, 12 }, 20)]

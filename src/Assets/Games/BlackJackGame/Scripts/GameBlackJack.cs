@@ -422,7 +422,8 @@ namespace Assets.Games.BlackJackGame.Scripts {
         //Дабл, удвоение, только после первой карты
         //после еще одну карту с выкладкой
         IEnumerator DoubleCoroutine() {
-            // Doubling adds the first hand's bet again, deals exactly one card, then stands.
+            // Doubling takes and adds the first hand's bet again, deals exactly one card, then stands.
+            DataBlackJack.Instance.Money -= ActivePlayer.Hands[0].Bet;
             ActivePlayer.Double();
             Money.text = DataBlackJack.Instance.Money.ToString();
             yield return StartCoroutine("AddCard");
@@ -444,6 +445,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
         IEnumerator SplitCoroutine() {
             SplitButton.gameObject.SetActive(false);
             DoubleButton.gameObject.SetActive(false);
+            DataBlackJack.Instance.Money -= ActivePlayer.Hands[0].Bet;
             BetText.text = (ActivePlayer.Hands[0].Bet * 2).ToString();
             // The second card slides to the next free slot of the second hand before the hand is
             // split; the loop also stops if the card stops moving.
