@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Games.Poker.Game;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,18 @@ namespace Casino.Tests
         public void RanksEachHand(string hole, string board, int rank)
         {
             Assert.Equal(rank, Check(hole, board).curCombinationRange);
+        }
+
+        [Theory]
+        [InlineData(null, "a s, k s, q s", 9)]
+        [InlineData("k d, k h", "k c, c2 h, c7 d", 7)]
+        [InlineData(null, "k c, c2 h, c7 d", 3)]
+        [InlineData("c9 d, c4 h", "k c, c2 h, c7 d, j s, c5 c", 0)]
+        public void RatesTheBestHandTheCardsToComeCanMake(string hole, string board, int rank)
+        {
+            var controller = new GameObject("Possible").AddComponent<PossibleCombinationsController>();
+            controller.CheckCombinations(hole == null ? null : Cards(hole), Cards(board));
+            Assert.Equal(rank, controller.curCombinationRange);
         }
 
         [Fact]
