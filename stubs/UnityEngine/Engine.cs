@@ -35,16 +35,9 @@ namespace UnityEngine
             get { return _objects.Where(o => !o.destroyed).ToList(); }
         }
 
-        public static string ActiveScene { get; private set; } = "";
-
         public static void RegisterScene(string name, Action builder)
         {
             _scenes[name] = builder;
-        }
-
-        public static bool HasScene(string name)
-        {
-            return _scenes.ContainsKey(name);
         }
 
         /// <summary>Destroys every object, forgets timers and restarts the clock.</summary>
@@ -59,7 +52,6 @@ namespace UnityEngine
             _pendingOperation = null;
             Resetting?.Invoke();
             Time.Reset();
-            ActiveScene = "";
         }
 
         /// <summary>Runs frames until that much unscaled time has passed.</summary>
@@ -132,7 +124,6 @@ namespace UnityEngine
             _pendingOperation = null;
             foreach (var go in _objects.Where(o => o.transform.parent == null && !o.keptOnLoad && !o.destroyed).ToList()) DestroyNow(go);
             _objects.RemoveAll(o => o.destroyed);
-            ActiveScene = name;
             Build(_scenes[name]);
             if (operation != null)
             {

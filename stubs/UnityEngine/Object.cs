@@ -99,18 +99,11 @@ namespace UnityEngine
         internal bool keptOnLoad;
         private bool _activeSelf = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
             AddComponentInternal(typeof(RectTransform));
             Engine.Register(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var type in components) AddComponent(type);
         }
 
         public Transform transform

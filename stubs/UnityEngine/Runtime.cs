@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)_time; } }
         public static float realtimeSinceStartup { get { return (float)_realtime; } }
         public static int frameCount { get; private set; }
@@ -22,7 +21,6 @@ namespace UnityEngine
         internal static void Advance(float frame)
         {
             frameCount++;
-            unscaledDeltaTime = frame;
             deltaTime = frame * timeScale;
             _time += deltaTime;
             _realtime += frame;
@@ -32,7 +30,7 @@ namespace UnityEngine
         {
             _time = _realtime = 0;
             frameCount = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            deltaTime = 0;
             timeScale = 1f;
         }
     }
@@ -230,7 +228,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
 
         public static void SetInt(string key, int value) { Values[key] = JsonSerializer.SerializeToElement(value); }
         public static void SetFloat(string key, float value) { Values[key] = JsonSerializer.SerializeToElement((double)value); }
@@ -260,11 +257,8 @@ namespace UnityEngine
     /// <summary>The platform's achievement service: it records each report and prints it.</summary>
     public static class Social
     {
-        public static readonly List<string> Reported = new List<string>();
-
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            Reported.Add(achievementID);
             Console.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Achievement reported: {0} {1}%", achievementID, progress));
             if (callback != null) callback(true);
         }

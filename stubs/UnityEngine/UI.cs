@@ -20,7 +20,6 @@ namespace UnityEngine.Events
         private readonly List<TAction> _listeners = new List<TAction>();
 
         public void AddListener(TAction call) { _listeners.Add(call); }
-        public void RemoveListener(TAction call) { _listeners.Remove(call); }
         public void RemoveAllListeners() { _listeners.Clear(); }
 
         /// <summary>What the inspector does when a call is wired in a scene.</summary>
@@ -150,11 +149,6 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     /// <summary>Scenes are the host's builders (Engine.RegisterScene); a load happens at a later frame.</summary>
     public static class SceneManager
     {
@@ -168,11 +162,6 @@ namespace UnityEngine.SceneManagement
             var operation = new AsyncOperation();
             Engine.RequestScene(sceneName, 2, operation);
             return operation;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Engine.ActiveScene };
         }
     }
 }
