@@ -191,8 +191,8 @@ namespace Assets.Games.VideoPokerGame.Scripts
                 Debug.Log("Win bet: " + bet);
 
                 // Combos up to Flush_Royal index Rewards by combo value minus one, and the later
-                // ones (the pairs) use Rewards[0]. With bet 10 and reward 3, add is 10 + 30 = 40 before any
-                // GetChips change.
+                // ones (the pairs) use Rewards[0]. With bet 10 and reward 3, add is 10 + 30 = 40
+                // before any GetChips change.
                 if (_currentCombo <= CardCombo.Flush_Royal)
                 {
                     var add = bet + bet*StaticDataVideoPoker.Instance.Rewards[(int) _currentCombo - 1];
