@@ -35,15 +35,10 @@ namespace Casino.Tests
         {
             Start();
             Do("click DailyReward/CloseButton", "click EarnButton");
-            Assert.Contains("not interactable", Host("Menu/EarnButton"));
+            Assert.Contains("not interactable", Example.Host.Show("Menu/EarnButton"));
             Do("wait 6");
             Assert.Equal(500600, Data.Gold);
-            Assert.DoesNotContain("not interactable", Host("Menu/EarnButton"));
-        }
-
-        private static string Host(string path)
-        {
-            return Example.Host.Show(path);
+            Assert.DoesNotContain("not interactable", Example.Host.Show("Menu/EarnButton"));
         }
 
         [Fact]

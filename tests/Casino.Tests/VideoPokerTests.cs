@@ -24,12 +24,7 @@ namespace Casino.Tests
 
         private static string Sprite(int card)
         {
-            return Host("VideoPoker/Card" + card).GetComponent<Image>().sprite.name;
-        }
-
-        private static GameObject Host(string path)
-        {
-            return Example.Host.Find(path);
+            return Example.Host.Find("VideoPoker/Card" + card).GetComponent<Image>().sprite.name;
         }
 
         [Fact]
