@@ -80,9 +80,7 @@ namespace UnityEngine
                 foreach (var e in json.EnumerateArray()) list.Add(Read(e, type.GetGenericArguments()[0]));
                 return list;
             }
-            var instance = type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null
-                ? Activator.CreateInstance(type)
-                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            var instance = Engine.NewInstance(type);
             Fill(instance, json);
             return instance;
         }

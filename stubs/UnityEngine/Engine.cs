@@ -442,11 +442,17 @@ namespace UnityEngine
                     return newList;
             }
             if (type.IsValueType) return value;
-            var instance = value.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                ? Activator.CreateInstance(value.GetType(), true)
-                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
+            var instance = NewInstance(value.GetType());
             CopyFields(value, instance, map);
             return instance;
+        }
+
+        /// <summary>A serialized value's new instance: its constructor runs when it has one without arguments.</summary>
+        internal static object NewInstance(Type type)
+        {
+            return type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
     }
 }
