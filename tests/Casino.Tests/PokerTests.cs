@@ -80,13 +80,41 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void RunningOutOfChipsShowsTheLoseMenu()
+        public void RunningOutOfChipsWithOneBotLeftShowsOnlyTheLoseMenuAndPaysNothing()
         {
             StartTable();
+            foreach (var p in Seats.Players.Skip(2)) p.AllMoney = 0;
             Seats.Players[0].AllMoney = 0;
+            var gold = PlayerPokerData.Instance.Gold;
             Seats.SetCurrentPlayers();
             Assert.True(Shown("GameOver/LoseMenuGO"));
             Assert.False(Shown("GameOver/WinMenuGO"));
+            Assert.Equal(gold, PlayerPokerData.Instance.Gold);
+            Assert.Equal(0, Data.AchievemntsData.Achievements[0].Progress);
+        }
+
+        [Fact]
+        public void AnAllInAboveTheHighestBetIsAnsweredBeforeTheRoundCloses()
+        {
+            StartTable();
+            for (var i = 0; i < 200 && !Shown("Controls/FoldButton"); i++) Do("wait 0.5");
+            // Heads-up: you called to 20 as the last to act, then the bot goes all-in.
+            Seats.CurPlayers = Seats.Players.Take(2).ToList();
+            foreach (var p in Seats.Players) p.BetMoney = p.PossibleBanks = 0;
+            foreach (var p in Seats.CurPlayers) p.SetBet(20);
+            Seats.Players[1].AllMoney = 1000;
+            var chips = Seats.CurPlayers.Sum(p => p.AllMoney + p.BetMoney);
+            Seats.LastRaiseId = 0;
+            Seats.CurActivePlayerId = 1;
+            Seats.AllIn();
+            Assert.Equal(0, Game.curStageId);
+            Assert.Equal(0, Seats.CurActivePlayerId);
+            Assert.True(Shown("Controls/CallButton"));
+
+            Do("click CallButton");
+            Assert.True(Game.isGameEnd);
+            Assert.Equal(5, Game.DeckPoker.Cards.Count);
+            Assert.Equal(chips, Seats.CurPlayers.Sum(p => p.AllMoney));
         }
 
         private static void Deal(string board, params string[] hands)

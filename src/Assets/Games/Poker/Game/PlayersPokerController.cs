@@ -82,8 +82,8 @@ namespace Assets.Games.Poker.Game
         }
 
         /// <summary>
-        /// Only players with chips join the hand; the local player being out means a loss, and one
-        /// or fewer left means a win.
+        /// Only players with chips join the hand; the local player being out means a loss, and
+        /// otherwise one or fewer left means a win.
         /// </summary>
         public void SetCurrentPlayers()
         {
@@ -102,7 +102,7 @@ namespace Assets.Games.Poker.Game
                 if (!CurPlayers.Contains(Players[GamePokerController.Instance.PlayerId]))
                     GamePokerController.Instance.LoseGame();
                     
-                if (CurPlayers.Count <= 1)
+                else if (CurPlayers.Count <= 1)
                     GamePokerController.Instance.WinGame();
                 
             }
@@ -298,8 +298,11 @@ namespace Assets.Games.Poker.Game
 
         void CheckEndBettingRound()
         {
-            // The round can only close when action returns to the last raiser's seat.
+            // The round can only close when action returns to the last raiser's seat and every
+            // player with chips left has matched the highest bet.
             if (CurActivePlayerId != LastRaiseId) return;
+            int highestBet = CurPlayers.Max(p => p.BetMoney);
+            if (CurPlayers.Any(p => !p.IsPlayerAllIn && p.BetMoney < highestBet)) return;
 
 
             int lastBet = CurPlayers[LastRaiseId].BetMoney;
