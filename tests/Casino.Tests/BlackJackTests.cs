@@ -57,10 +57,11 @@ namespace Casino.Tests
         }
 
         /// <summary>Plays rounds, standing at once, until the button is offered on the first two cards.</summary>
-        private static void DealUntil(string button)
+        private static void DealUntil(string button, params string[] bets)
         {
             for (var i = 0; i < 60; i++)
             {
+                Do(bets);
                 Do("click DealButton", "wait 6");
                 if (Shown(button)) return;
                 Do("click StandButton", "wait 3");
@@ -72,13 +73,13 @@ namespace Casino.Tests
         public void DoubleDoublesTheStakeAndTakesOneCard()
         {
             StartTable();
-            DealUntil("DoubleButton");
+            DealUntil("DoubleButton", "click Chip100");
             var hand = Game.Players[1].Hands[0];
             Assert.Contains(hand.Sum, new[] { 10, 11 });
             var money = DataBlackJack.Instance.Money;
             Do("click DoubleButton");
-            Assert.Equal(200, hand.Bet);
-            Assert.Equal(money - 100, DataBlackJack.Instance.Money);
+            Assert.Equal(400, hand.Bet);
+            Assert.Equal(money - 200, DataBlackJack.Instance.Money);
             Do("wait 1");
             Assert.Equal(3, hand.Cards.Count);
             Assert.False(Shown("HitButton"));
@@ -178,6 +179,18 @@ namespace Casino.Tests
             Game.StartCoroutine("FinalTimer");
             Do("wait 1.2");
             Assert.Equal(money + paid, DataBlackJack.Instance.Money);
+        }
+
+        [Fact]
+        public void EachVisitStartsFromTheProfileGoldAndTheTablesMinimum()
+        {
+            StartTable();
+            Data.CurrentLvl = 2;
+            Do("click ExitGameButton", "wait 1");
+            Data.Gold = 400000;
+            Do("click BlackJackPanel/Table1/GameButton", "wait 1");
+            Assert.Equal("400000", Text("BlackJack/Money"));
+            Assert.Equal("500", Text("Player/BetText"));
         }
 
         [Fact]

@@ -91,17 +91,26 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void BetsAreCappedByTheMoneyAndTooLittleMoneyLoses()
+        public void BetsNeverGoAboveTheMoney()
         {
             StartGame();
-            StaticDataVideoPoker.Instance.Money = 600;
+            StaticDataVideoPoker.Instance.Money = 1200;
             Game.bet_incr(1000);
-            Assert.Equal("1100", Text("VideoPoker/BetText"));
+            Assert.Equal("1200", Text("VideoPoker/BetText"));
+            StaticDataVideoPoker.Instance.Money = 700;
             Game.check_bet();
+            Assert.Equal("600", Text("VideoPoker/BetText"));
             Assert.False(Shown("VideoPoker/PanelLose"));
+        }
 
-            StaticDataVideoPoker.Instance.Money = 400;
-            Game.check_bet();
+        [Fact]
+        public void EachVisitStartsFromTheProfileGoldAndTooLittleLoses()
+        {
+            StartGame();
+            Do("click ExitToMenuButton", "wait 1");
+            Data.Gold = 300;
+            Do("click VideoPokerGameButton", "wait 1");
+            Assert.Equal("300", Text("VideoPoker/MoneyText"));
             Assert.True(Shown("VideoPoker/PanelLose"));
         }
     }

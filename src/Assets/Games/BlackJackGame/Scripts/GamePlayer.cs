@@ -72,8 +72,10 @@ namespace Assets.Games.BlackJackGame.Scripts {
 
         public void AddBet(int bet) {
             GameObject.Find("HitSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
-            // The chips sprite is keyed by the amount just added, not by the running total.
-            ChipsImage.sprite = DataBlackJack.Instance.Sprites[bet + string.Empty];
+            // The chips sprite is keyed by the amount just added, not by the running total; an
+            // amount with no chip of its own keeps the sprite shown.
+            Sprite sprite;
+            if (DataBlackJack.Instance.Sprites.TryGetValue(bet + string.Empty, out sprite)) ChipsImage.sprite = sprite;
             Hands[CurrentHand].AddBet(bet);
             BetText.text = Hands[CurrentHand].Bet.ToString();
         }

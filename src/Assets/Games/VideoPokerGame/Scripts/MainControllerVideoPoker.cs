@@ -52,8 +52,10 @@ namespace Assets.Games.VideoPokerGame.Scripts
         {
             StaticDataVideoPoker.Instance.Init();
             InitGui();
-            // Each scene start resets the bet to the minimum, whatever was bet before.
+            // Each scene start resets the bet to the minimum, whatever was bet before, and checks
+            // that the money covers it.
             bet = StaticDataVideoPoker.Instance.MinBet;
+            check_bet();
 
             MoneyText.text = StaticDataVideoPoker.Instance.Money.ToString();
             BetText.text = bet.ToString();
@@ -266,9 +268,9 @@ namespace Assets.Games.VideoPokerGame.Scripts
         {
             long amount = 0;
 
-            // Each raise is capped at current money. With number 100 and money 60 the bet grows by
-            // 60, and with money 0 by nothing.
-            amount = number > StaticDataVideoPoker.Instance.Money ? StaticDataVideoPoker.Instance.Money : number;
+            // Each raise is capped at what the money leaves above the bet. With number 100 and 60
+            // left the bet grows by 60, and with nothing left by nothing.
+            amount = number > StaticDataVideoPoker.Instance.Money - bet ? StaticDataVideoPoker.Instance.Money - bet : number;
             bet += amount;
             BetText.text = bet.ToString();
             GameObject.Find("Bet").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
@@ -286,11 +288,13 @@ namespace Assets.Games.VideoPokerGame.Scripts
                 return;
             }
 
-            // Scans BetRow from last to first and applies the first entry that money can cover.
+            // Scans BetRow from last to first and makes the first entry that money can cover the
+            // bet.
             for (int i = StaticDataVideoPoker.Instance.BetRow.Length - 1; i >= 0; i--)
             {
                 if (StaticDataVideoPoker.Instance.BetRow[i] > StaticDataVideoPoker.Instance.Money)
                     continue;
+                bet = 0;
                 bet_incr(StaticDataVideoPoker.Instance.BetRow[i]);
                 break;
             }

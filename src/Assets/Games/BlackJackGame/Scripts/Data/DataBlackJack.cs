@@ -41,13 +41,13 @@ namespace Assets.Games.BlackJackGame.Scripts.Data
 
         public void Init()
         {
-            // The guard keeps repeated calls from adding the sync handlers again, which would
-            // multiply the syncing.
+            // Each visit loads the money and the table's minimum bet; the guard keeps repeated
+            // calls from adding the sync handlers again, which would multiply the syncing.
+            Load();
             if (_loaded) return;
 
             InitSprites();
 
-            Load();
             _loaded = true;
 
             if (GameData.Instance)

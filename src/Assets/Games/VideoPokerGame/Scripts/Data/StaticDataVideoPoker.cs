@@ -38,11 +38,11 @@ namespace Assets.Games.VideoPokerGame.Scripts.Data
 
         public void Init()
         {
-            // Init runs once per instance; the loaded flag also keeps the money handlers from
-            // being added twice.
+            // The money is loaded on every visit; the rest runs once per instance, and the loaded
+            // flag also keeps the money handlers from being added twice.
+            Load();
             if (loaded) return;
             LoadCardSprites();
-            Load();
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
             loaded = true;
 
@@ -85,8 +85,6 @@ namespace Assets.Games.VideoPokerGame.Scripts.Data
                 Money = Singleton<GameData>.Instance.Gold;
             else
                 LoadDefault();
-            var main = new MainControllerVideoPoker();
-            main.check_bet();
         }
 
         public void LoadDefault()
