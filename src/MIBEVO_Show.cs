@@ -149,15 +149,16 @@ public class MIBEVO_Show : MonoBehaviour {
 
     public void ShowNow()
 	{	
+		// The timer restarts on every attempt, in a debug build too and even when no interstitial
+		// is loaded.
+		if (show_on_timer)
+			timer_val = timer;
 		// Debug builds never reach AdMob.
 		if (Debug.isDebugBuild)
 		{
 			ShowFakeAd("Interstitial");
 			return;
 		}
-		// The timer restarts on every attempt, even when no interstitial is loaded.
-		if (show_on_timer)
-			timer_val = timer;
 		Debug.Log("try ShowInterstitial isAvailableInterstitial="+AdMobControllerGM.instance.isAvailableInterstitial);
 
 		if (AdMobControllerGM.instance.isAvailableInterstitial) {

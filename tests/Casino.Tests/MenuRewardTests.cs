@@ -76,10 +76,12 @@ namespace Casino.Tests
             Do("click ClaimButton", "click DailyReward/CloseButton");
             Assert.Equal(500300, Data.Gold);
 
-            MIBEVO_Show.Instance.ShowNow();
+            Do("wait 240");
             Assert.Equal("Interstitial", Text("AdCanvas/FakeMessageText"));
-            Do("click AdCanvas/CloseButton");
+            Do("click AdCanvas/CloseButton", "wait 1");
             Assert.False(Shown("AdCanvas"));
+            Do("wait 240");
+            Assert.True(Shown("AdCanvas"));
         }
 
         [Fact]

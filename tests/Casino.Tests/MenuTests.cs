@@ -27,7 +27,9 @@ namespace Casino.Tests
         public void TheProfileIsSavedAndReadBackAndABrokenFileFallsBackToDefaults()
         {
             Start();
-            Do("click ProfileMenuButton", "type PanelProfile/Name Alice", "click Avatar1/AvatarButton", "click Avatar1/AvatarButton", "click PanelProfile/CloseButton");
+            Do("click ProfileMenuButton", "type PanelProfile/Name Alice", "click Avatar1/AvatarButton");
+            Assert.Equal("495000", Text("PanelProfile/MoneyText"));
+            Do("click Avatar1/AvatarButton", "click PanelProfile/CloseButton");
             Assert.Equal("495.000", Text("Menu/MoneyMenuText"));
             Assert.Equal("Avatars/avatar_1", Host.Find("Menu/AvatarImage").GetComponent<Image>().sprite.name);
 
@@ -49,12 +51,14 @@ namespace Casino.Tests
         public void LobbyTilesShowTablesLocksAndComingSoon()
         {
             Start();
-            Do("click PokerGameButton");
+            Do("click BlackJackGameButton", "click BlackJackPanel/Table2/GameButton");
+            Assert.Equal("Require to unlock:\nLevel - 6, \n Tier - Gold", Text("PopupInfo/PopupText"));
+            Do("click ExitToLobbyButton", "click PokerGameButton");
             Assert.Equal("Stack: 20\n buy-in: 2.000", Text("PokerPanel/Table0/TextGame"));
             Assert.False(Shown("PokerPanel/Table0/CloseImage"));
             Assert.True(Shown("PokerPanel/Table1/CloseImage"));
             Do("click PokerPanel/Table1/GameButton");
-            Assert.Equal("Require to unlock:\nLevel - 3, \n Tier - Bronze", Text("PopupInfo/PopupText"));
+            Assert.Equal("Require to unlock:\nLevel - 3, \n Tier - None", Text("PopupInfo/PopupText"));
             Do("click PokerPanel/Table3/GameButton");
             Assert.Equal("Coming soon", Text("PopupInfo/PopupText"));
             Do("click PokerPanel/Table0/GameButton");

@@ -43,6 +43,7 @@ namespace Assets.MainScripts
 			Singleton<GameData>.Instance.Gold -= avatar.Cost;
 			avatar.IsBought = true;
 			Init(_id);
+			GetComponentInParent<GuiProfile>().MoneyText.text = Singleton<GameData>.Instance.Gold.ToString();
 		}
 	}
 }

@@ -61,7 +61,7 @@ namespace Assets.MainScripts
 
                         var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",
                                 Singleton<GameData>.Instance.LocationDataPoker.Locations[id].MinLevel, 
-                                Singleton<GameData>.Instance.VipPlayerData.LevelPlayer[Singleton<GameData>.Instance.LocationDataPoker.Locations[id].MinVipLevel].Name);
+                                TierName(Singleton<GameData>.Instance.LocationDataPoker.Locations[id].MinVipLevel));
 
 
 
@@ -79,7 +79,7 @@ namespace Assets.MainScripts
 
                         var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",
                                 Singleton<GameData>.Instance.LocationDataVideoPokers.Locations[id].MinLevel,
-                                Singleton<GameData>.Instance.VipPlayerData.LevelPlayer[Singleton<GameData>.Instance.LocationDataVideoPokers.Locations[id].MinVipLevel].Name);
+                                TierName(Singleton<GameData>.Instance.LocationDataVideoPokers.Locations[id].MinVipLevel));
 
                         FindObjectOfType<GUIControllerMenu>().PanelPopupInfo.SetText(text);
                     });
@@ -95,7 +95,7 @@ namespace Assets.MainScripts
 
                         var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",
                                 Singleton<GameData>.Instance.LocationDataBlackJack.Locations[id].MinLevel,
-                                Singleton<GameData>.Instance.VipPlayerData.LevelPlayer[Singleton<GameData>.Instance.LocationDataBlackJack.Locations[id].MinVipLevel].Name);
+                                TierName(Singleton<GameData>.Instance.LocationDataBlackJack.Locations[id].MinVipLevel));
 
                         FindObjectOfType<GUIControllerMenu>().PanelPopupInfo.SetText(text);
                     });
@@ -111,7 +111,7 @@ namespace Assets.MainScripts
 
 						var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",
 								Singleton<GameData>.Instance.LocationDataSlot.Locations[id].MinLevel,
-								Singleton<GameData>.Instance.VipPlayerData.LevelPlayer[Singleton<GameData>.Instance.LocationDataSlot.Locations[id].MinVipLevel].Name);
+								TierName(Singleton<GameData>.Instance.LocationDataSlot.Locations[id].MinVipLevel));
 
 						FindObjectOfType<GUIControllerMenu>().PanelPopupInfo.SetText(text);
 					});
@@ -135,6 +135,15 @@ namespace Assets.MainScripts
         #endregion
 
         #region Game Functionality
+
+        /// <summary>
+        /// The tier that the lock tests: it opens at CurrentVip + 1 >= minVipLevel, so 0 needs no
+        /// tier.
+        /// </summary>
+        private static string TierName(int minVipLevel)
+        {
+            return minVipLevel == 0 ? "None" : Singleton<GameData>.Instance.VipPlayerData.LevelPlayer[minVipLevel - 1].Name;
+        }
 
         private void SetInfoSlot(int id)
 		{
