@@ -24,7 +24,7 @@ namespace Example
             Engine.RegisterScene("Components", Components);
         }
 
-        /// <summary>Builds the persistent objects and loads the menu (or the scene named).</summary>
+        /// <summary>Builds the persistent objects, loads the menu (or the scene named) and gives the app focus.</summary>
         public static void Start(string scene = null)
         {
             Register();
@@ -33,6 +33,7 @@ namespace Example
             if (scene == null) Singleton<GameManager>.Instance.LoadMenu();
             else SceneManager.LoadScene(scene);
             Engine.Run(0.5f);
+            Engine.Focus(true);
         }
 
         private static void Persistent()

@@ -98,10 +98,16 @@ namespace UnityEngine
         /// </summary>
         public static void Quit()
         {
-            foreach (var b in Behaviours().Where(b => b.isActiveAndEnabled)) Send(b, "OnApplicationFocus", false);
+            Focus(false);
             foreach (var b in Behaviours().Where(b => b.isActiveAndEnabled)) Send(b, "OnApplicationQuit");
             foreach (var go in Enumerable.Reverse(_objects.Where(o => o.transform.parent == null).ToList())) DestroyNow(go);
             PlayerPrefs.Save();
+        }
+
+        /// <summary>The app gets or loses focus: Unity tells it once the first scene has started, and before it quits.</summary>
+        public static void Focus(bool hasFocus)
+        {
+            foreach (var b in Behaviours().Where(b => b.isActiveAndEnabled)) Send(b, "OnApplicationFocus", hasFocus);
         }
 
         internal static void RequestScene(string name, int frames, AsyncOperation operation)

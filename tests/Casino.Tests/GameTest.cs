@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Assets.MainScripts;
 using Example;
@@ -18,6 +19,17 @@ namespace Casino.Tests
         protected static void Start(string scene = null)
         {
             Scenes.Start(scene);
+        }
+
+        /// <summary>
+        /// Starts a profile whose app was closed that long ago, as the mystery box and the wheel
+        /// saved it, so that their countdowns do not depend on the time of day.
+        /// </summary>
+        protected static void StartClosedFor(TimeSpan away)
+        {
+            MysteryBox.SetDateTime("dateTime", DateTime.Now - away);
+            LuckyWheel.SetDateTime("dateTimeWheel", DateTime.Now - away);
+            Start();
         }
 
         /// <summary>Starts again on the same save folder, as a second run of the program.</summary>

@@ -15,7 +15,7 @@ namespace Casino.Tests
         [Fact]
         public void TheWheelSpinsAfterTheAdAndPaysItsPrize()
         {
-            Start();
+            StartClosedFor(TimeSpan.Zero);
             Do("click DailyReward/CloseButton", "click LuckyWheelButton");
             Assert.Equal("Lucky Wheel is not ready yet!!", Text("PopupInfo/PopupText"));
             Data.WheelTimer = 0;

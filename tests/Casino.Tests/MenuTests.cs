@@ -123,7 +123,7 @@ namespace Casino.Tests
         [Fact]
         public void TheMysteryBoxPaysOnceWhenReadyAndStartsAgain()
         {
-            Start();
+            StartClosedFor(TimeSpan.Zero);
             Do("click BoxButton");
             Assert.Equal("Mystery Box is not ready yet!", Text("PopupInfo/PopupText"));
             Do("click PopupInfo/CloseButton", "wait 240");
@@ -134,6 +134,21 @@ namespace Casino.Tests
             Do("click PopupReward/CloseButton");
             Assert.Equal(500000 + reward, Data.Gold);
             Assert.Equal("3:59", Text("MyteryText"));
+        }
+
+        [Fact]
+        public void TimeAwayFromTheAppComesOffTheBoxAndWheelTimers()
+        {
+            StartClosedFor(TimeSpan.Zero);
+            Do("wait 40");
+            var (box, wheel) = (Data.BonusTimer, Data.WheelTimer);
+            Engine.Quit();
+            Engine.Reset();
+            StartClosedFor(TimeSpan.FromHours(1));
+            Assert.InRange(Data.BonusTimer, box - 3602, box - 3600);
+            Assert.InRange(Data.WheelTimer, wheel - 3602, wheel - 3600);
+            Assert.Equal("READY!", Text("MyteryText"));
+            Assert.Equal("READY!", Text("WheelText"));
         }
 
         [Fact]
