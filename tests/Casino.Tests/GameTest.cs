@@ -27,8 +27,9 @@ namespace Casino.Tests
         /// </summary>
         protected static void StartClosedFor(TimeSpan away)
         {
-            MysteryBox.SetDateTime("dateTime", DateTime.Now - away);
-            LuckyWheel.SetDateTime("dateTimeWheel", DateTime.Now - away);
+            var closed = DateTime.Now - away;
+            MysteryBox.SetDateTime("dateTime", closed);
+            LuckyWheel.SetDateTime("dateTimeWheel", closed);
             Start();
         }
 
