@@ -79,7 +79,7 @@ namespace Example
             return wheel;
         }
 
-        /// <summary>The daily reward panel with a star in a holder for each day, and the debug panel.</summary>
+        /// <summary>The daily reward panel with a star in a holder for each day, the debug panel, and the script on a root object of its own, which keeps itself across loads.</summary>
         private static void DailyReward(Transform parent)
         {
             var ui = Make<DailyRewardUIHandler>("DailyReward", parent, "audioSource", "stars");
@@ -105,7 +105,7 @@ namespace Example
             }
             ui.debugPanel.SetActive(false);
 
-            var script = Add<DailyRewardScript>("DailyRewardScript", parent);
+            var script = Add<DailyRewardScript>("DailyRewardScript");
             script.dailyRewardUIHandler = ui;
             script.showDebugPanel = true;
         }

@@ -88,7 +88,7 @@ public class AdMobControllerGM : MonoBehaviour {
 	/// Each call adds another listener, and none are removed here.
 	/// </summary>
 	public void AddListenerToComleteRewardVideo(UnityAction completeEvent) {
-		AdmobManager.Instance.OnInterstitialClosed.AddListener(completeEvent);
+		AdmobManager.Instance.OnRewardBasedVideoRewarded.AddListener(completeEvent);
 	}
 
 	public void AddListenerToShowInterstitial(UnityAction showEvent) {

@@ -29,7 +29,7 @@ public class MIBEVO_Show : MonoBehaviour {
 	public static bool IncentivizedAvailable {
         get
         {
-			return AdMobControllerGM.instance.isAvailableInterstitial;
+			return AdMobControllerGM.instance.isAvailableRewardVideo;
 		}
 	}
 	
@@ -80,12 +80,15 @@ public class MIBEVO_Show : MonoBehaviour {
 	public void OnComleteRewardVideo() {
 		if (IncentivizedComplited != null)
 			IncentivizedComplited();
+		// A new rewarded video is requested after each one is watched.
+		AdMobControllerGM.instance.LoadRewardedVideo();
 	}
 	
 	private void InitializeIncentivized() {
 		Debug.Log("InitializeIncentivized");
        
 		AdMobControllerGM.instance.AddListenerToComleteRewardVideo(OnComleteRewardVideo);
+		AdMobControllerGM.instance.LoadRewardedVideo();
     }
 
 	private void OnShowInterstitial() {
@@ -177,10 +180,10 @@ public class MIBEVO_Show : MonoBehaviour {
 			ShowFakeAd("Incentivized");
 			return;
 		}
-		Debug.Log("try ShowRewardedVideo isAvailableRewardVideo="+AdMobControllerGM.instance.isAvailableInterstitial);
-		if (AdMobControllerGM.instance.isAvailableInterstitial) {
+		Debug.Log("try ShowRewardedVideo isAvailableRewardVideo="+AdMobControllerGM.instance.isAvailableRewardVideo);
+		if (AdMobControllerGM.instance.isAvailableRewardVideo) {
 		    Debug.Log("send ShowRewardedVideo");
-			AdMobControllerGM.instance.ShowInterstitial();
+			AdMobControllerGM.instance.ShowRewardedVideo();
 		}
         return;
     }

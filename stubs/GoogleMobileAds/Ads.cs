@@ -1,7 +1,8 @@
 // Stand-in for the ad service: the Google Mobile Ads types (GoogleMobileAds.Api) and the Area730
 // AdMob wrapper (Area730.Admob). Nothing is fetched: a requested ad is loaded at once, showing it
 // prints it, raises OnInterstitialOpened and, when the viewer would close it a few seconds later
-// (real time), OnInterstitialClosed; a shown ad is used up. Banners print when shown or hidden.
+// (real time), OnInterstitialClosed, after OnRewardBasedVideoRewarded for a rewarded video watched to
+// its end; a shown ad is used up. Banners print when shown or hidden.
 using System;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -85,6 +86,7 @@ namespace Area730.Admob
 
         public UnityEvent OnInterstitialOpened = new UnityEvent();
         public UnityEvent OnInterstitialClosed = new UnityEvent();
+        public UnityEvent OnRewardBasedVideoRewarded = new UnityEvent();
 
         public InterstitialAd GetAdInterstitial()
         {
@@ -115,17 +117,17 @@ namespace Area730.Admob
         {
             if (_interstitial == null || !_interstitial.loaded) return;
             _interstitial.loaded = false;
-            Show("interstitial");
+            Show("interstitial", null);
         }
 
         public void ShowRewardedVideo()
         {
             if (_rewardVideo == null || !_rewardVideo.loaded) return;
             _rewardVideo.loaded = false;
-            Show("rewarded video");
+            Show("rewarded video", OnRewardBasedVideoRewarded);
         }
 
-        private void Show(string kind)
+        private void Show(string kind, UnityEvent watched)
         {
             Console.WriteLine("Ad: " + kind + " shown");
             OnInterstitialOpened.Invoke();
@@ -133,6 +135,7 @@ namespace Area730.Admob
             {
                 if (_instance != this) return;
                 Console.WriteLine("Ad: " + kind + " closed");
+                watched?.Invoke();
                 OnInterstitialClosed.Invoke();
             });
         }

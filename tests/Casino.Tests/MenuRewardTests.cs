@@ -82,6 +82,22 @@ namespace Casino.Tests
             Assert.False(Shown("AdCanvas"));
             Do("wait 240");
             Assert.True(Shown("AdCanvas"));
+
+            Do("click AdCanvas/CloseButton", "click VideoPokerGameButton", "wait 1", "click GuiGamesTop/ExitButton", "click GuiGamesTop/ExitToLobbyButton", "wait 1");
+            Assert.Equal("Now: " + DateTime.Today.AddDays(1), Text("debugPanel/Now"));
+        }
+
+        [Fact]
+        public void ASpinWhoseAdWasNotWatchedSpinsOnceWhenTheNextAdIs()
+        {
+            Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
+            Start();
+            Data.WheelTimer = 0;
+            Do("click DailyReward/CloseButton", "click LuckyWheelButton", "click spinBtn", "click AdCanvas/CloseButton", "wait 2", "click spinBtn");
+            MIBEVO_Show.Instance.OnComleteRewardVideo();
+            Do("wait 13");
+            var prize = Shown("WheelPanel/PopupWin") ? int.Parse(Text("PopupWin/Count")) : 0;
+            Assert.Equal(500100 + prize, Data.Gold);
         }
 
         [Fact]
@@ -95,6 +111,7 @@ namespace Casino.Tests
             Assert.Equal(1, Time.timeScale);
             Assert.Equal(1, AudioListener.volume);
             Assert.True(AdMobControllerGM.instance.isAvailableInterstitial);
+            Assert.Equal(500100, Data.Gold);
         }
 
         [Theory]

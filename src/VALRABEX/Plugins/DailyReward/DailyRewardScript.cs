@@ -86,8 +86,9 @@ namespace VALRABEX.Plugins.DailyReward
 
 
 
-        private void Awake()
+        protected override void Awake()
         {
+            base.Awake();
             // Uses the date only (midnight), so the day differences in CheckDailyReward come out
             // as whole numbers unless the debug hour button shifts it.
             now = DateTime.Today;

@@ -27,8 +27,7 @@ namespace VALRABEX.Plugins.DailyReward
         [HideInInspector]
         public int countDay = 1;
         /// <summary>
-        /// Caps which star holders are switched on. Note the show and hide checks use different
-        /// bounds.
+        /// Caps which star holders are switched on.
         /// </summary>
         public int countDayMax = 7;
 
@@ -105,7 +104,7 @@ namespace VALRABEX.Plugins.DailyReward
                 else
                 {
                     stars[i].enabled = false;
-                    if (i > countDayMax)
+                    if (i >= countDayMax)
                     {
                         stars[i].transform.parent.gameObject.SetActive(false);
                     }

@@ -92,6 +92,7 @@ namespace VALRABEX.Plugins.Rewards
             {
                 RewardSpinUIHandler.Instance = rewardSpinUIHandler;
             }
+            rewardSpinUIHandler = RewardSpinUIHandler.Instance;
             rewardSpinUIHandler.Init();
         
 			StartCheckAds();

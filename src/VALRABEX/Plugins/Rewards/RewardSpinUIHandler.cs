@@ -158,9 +158,11 @@ namespace VALRABEX.Plugins.Rewards
         public void OnClickSpin()
         {
             Debug.Log("OnClickSpin");
-            // The button stays off until CheckAds enables it again. This stops a repeat click from
-            // subscribing the handlers twice.
+            // The button stays off until CheckAds enables it again. Handlers left from an ad that
+            // was not completed are removed first, so they are never subscribed twice.
             spinBtn.interactable = false;
+            MIBEVO_Show.IncentivizedComplited -= ActivateSpin;
+            MIBEVO_Show.IncentivizedIncomplited -= InitSpin;
             //один раз подписываемся на событие завершения вознаграждения
 			MIBEVO_Show.IncentivizedComplited += ActivateSpin;
 			MIBEVO_Show.IncentivizedIncomplited += InitSpin;
