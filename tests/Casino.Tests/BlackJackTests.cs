@@ -157,6 +157,34 @@ namespace Casino.Tests
             Assert.Single(player.Hands[1].Cards);
         }
 
+        [Fact]
+        public void DoublingTheSecondSplitHandDoublesItsOwnBet()
+        {
+            StartTable();
+            var player = Game.Players[1];
+            player.Hands[0].Add(Card(5), true);
+            player.Hands[0].Add(Card(5), true);
+            player.Hands[0].Bet = 100;
+            player.Split();
+            player.Double();
+            player.CurrentHand = 1;
+            player.Double();
+            Assert.Equal(200, player.Hands[0].Bet);
+            Assert.Equal(200, player.Hands[1].Bet);
+        }
+
+        [Fact]
+        public void TheScoreMarkerMovesWithAFourthCardAndReturnsForTheNextRound()
+        {
+            StartTable();
+            var hand = Game.Players[1].Hands[0];
+            var start = hand.ScoreSprite.position;
+            foreach (var value in new[] { 2, 3, 2, 3 }) hand.Add(Card(value), true);
+            Assert.Equal(start.x + 25, hand.ScoreSprite.position.x);
+            hand.Reset();
+            Assert.Equal(start, hand.ScoreSprite.position);
+        }
+
         [Theory]
         [InlineData(22, 2, 18, 2, 200)]
         [InlineData(21, 2, 21, 2, 100)]

@@ -286,10 +286,10 @@ namespace Assets.Games.BlackJackGame.Scripts {
                 BtnGameOff();
                 HitButton.gameObject.SetActive(true);
                 StandButton.gameObject.SetActive(true);
-                // The second split hand starts with one card, so it gets a card at once. The sum
-                // check reads before AddCard finishes its animation.
+                // The second split hand starts with one card, so it gets a card at once, as a hit
+                // that stands on 21 once the card is in.
                 if (ActivePlayer.IsSplit && ActivePlayer.CurrentHand == 1) {
-                    StartCoroutine("AddCard");
+                    StartCoroutine("HitCoroutine");
                     if (ActivePlayer.Hands[ActivePlayer.CurrentHand].Sum >= 21) {
                         Stand();
                     }
@@ -422,8 +422,8 @@ namespace Assets.Games.BlackJackGame.Scripts {
         //Дабл, удвоение, только после первой карты
         //после еще одну карту с выкладкой
         IEnumerator DoubleCoroutine() {
-            // Doubling takes and adds the first hand's bet again, deals exactly one card, then stands.
-            DataBlackJack.Instance.Money -= ActivePlayer.Hands[0].Bet;
+            // Doubling takes and adds the current hand's bet again, deals exactly one card, then stands.
+            DataBlackJack.Instance.Money -= ActivePlayer.Hands[ActivePlayer.CurrentHand].Bet;
             ActivePlayer.Double();
             Money.text = DataBlackJack.Instance.Money.ToString();
             yield return StartCoroutine("AddCard");
@@ -537,7 +537,9 @@ namespace Assets.Games.BlackJackGame.Scripts {
             if (_isDistrubutionEnd) {
                 card.IsOpen = true;
             }
-            if (IsBet && !_isDistrubutionEnd && ActivePlayer == Player) {
+            // The dealer stays in the queue until the opening deal ends, so only a hit re-enables
+            // the controls.
+            if (IsBet && !_isDistrubutionEnd && ActivePlayer == Player && !_units.Contains(Players[0])) {
                 HitButton.gameObject.SetActive(true);
                 StandButton.gameObject.SetActive(true);
             }

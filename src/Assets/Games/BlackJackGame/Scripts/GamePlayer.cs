@@ -66,8 +66,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
 
         public void Double() {
             Hands[CurrentHand].IsDouble = true;
-            // The added amount is always the first hand's bet, even when doubling a later hand.
-            AddBet(Hands[0].Bet);
+            AddBet(Hands[CurrentHand].Bet);
         }
 
         public void AddBet(int bet) {

@@ -21,7 +21,7 @@ namespace Assets.Games.BlackJackGame.Scripts
 
         public float OffsetPerCard = 0.9f;
 
-        private Transform firsScoreTransform;
+        private Vector3 firsScorePosition;
 
         public Hand()
         {
@@ -31,7 +31,8 @@ namespace Assets.Games.BlackJackGame.Scripts
 
         void Start()
         {
-            firsScoreTransform = ScoreSprite;
+            if (ScoreSprite)
+                firsScorePosition = ScoreSprite.position;
         }
 
         public int Bet { get; set; }
@@ -111,7 +112,7 @@ namespace Assets.Games.BlackJackGame.Scripts
             _isSubstract = false;
             if (ScoreSprite)
             {
-                ScoreSprite = firsScoreTransform;
+                ScoreSprite.position = firsScorePosition;
             }
         }
 
