@@ -254,9 +254,8 @@ public class CombinationsController : MonoBehaviour
 
     private void CheckRoyalFlush()
     {
-        // Requires a flush and a straight up to the ace (12). It does not check that both use the
-        // same cards.
-        if (!(this.isFiveCardOneSuit && this.streetStartCardValue == 12))
+        // Requires a straight up to the ace (12) within the flush suit.
+        if (!(this.isFiveCardOneSuit && this.FindSuitedStreet() == 12))
         {
             return;
         }
@@ -266,13 +265,38 @@ public class CombinationsController : MonoBehaviour
 
     private void CheckStraightFlush()
     {
-        // Any flush plus any straight other than the ace-high one counts as a straight flush here.
-        if (!(this.isFiveCardOneSuit && this.streetStartCardValue != 12 && this.streetStartCardValue != -1))
+        // Any straight within the flush suit other than the ace-high one.
+        int suitedStreet = this.FindSuitedStreet();
+        if (!(this.isFiveCardOneSuit && suitedStreet != 12 && suitedStreet != -1))
         {
             return;
         }
 
         this.curCombinationRange = 8;
+    }
+
+    /// <summary>
+    /// The top card of the highest straight among the cards of the suit that holds five or more,
+    /// 3 for the wheel, or -1.
+    /// </summary>
+    private int FindSuitedStreet()
+    {
+        var suited = this.cards.GroupBy(c => c.suit).FirstOrDefault(g => g.Count() >= 5);
+        if (suited == null)
+        {
+            return -1;
+        }
+
+        var values = suited.Select(c => (int) c.value).ToList();
+        for (int top = 12; top >= 4; top--)
+        {
+            if (Enumerable.Range(top - 4, 5).All(values.Contains))
+            {
+                return top;
+            }
+        }
+
+        return values.Contains(12) && Enumerable.Range(0, 4).All(values.Contains) ? 3 : -1;
     }
 
     private void CheckFourOfAKind()
@@ -287,9 +311,8 @@ public class CombinationsController : MonoBehaviour
 
     private void CheckFullHouse()
     {
-        // Needs a trip and a separate pair. Two trips alone leave twoEqualsCardValueIds[0] at -1
-        // and do not qualify.
-        if (this.threeEqualsCardValueIds[0] == -1 || this.twoEqualsCardValueIds[0] == -1)
+        // Needs a trip and a separate pair, or a second trip that gives the pair.
+        if (this.threeEqualsCardValueIds[0] == -1 || (this.twoEqualsCardValueIds[0] == -1 && this.threeEqualsCardValueIds[1] == -1))
         {
             return;
         }

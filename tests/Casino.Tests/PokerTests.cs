@@ -146,6 +146,8 @@ namespace Casino.Tests
         [InlineData("c2 h, c3 h", "a c, a d", "c4 h, c5 h, c6 h, a h, a s", 0)]
         [InlineData("c9 h, c9 d", "c7 h, c7 d", "c9 s, c7 s, c2 c, c2 d, k h", 0)]
         [InlineData("c2 h, c9 d", "c3 h, c8 d", "k h, k s, q c, q d, c10 h", -1)]
+        [InlineData("c9 h, c5 d", "c8 h, c8 d", "c9 s, c5 c, c2 d, c2 h, k h", 0)]
+        [InlineData("c9 h, c9 d", "c2 d, c2 s", "k c, k d, k h, c9 s, c2 h", 0)]
         public void TheShowdownRanksHandsAndSplitsTies(string first, string second, string board, int winner)
         {
             StartTable();

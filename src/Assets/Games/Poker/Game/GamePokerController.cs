@@ -379,9 +379,9 @@ namespace Assets.Games.Poker.Game
                     {
                         // Repeated neighbour swaps sort the pair values in descending order, so
                         // index 0 is the highest pair when comparing.
-                        for (int j = 1; j < CombinationValues[i].twoEqualsCardValueIds.Length; j++)
+                        for (int k = 0; k < 2; k++)
                         {
-                            for (int k = 0; k < 2; k++)
+                            for (int j = 1; j < CombinationValues[i].twoEqualsCardValueIds.Length; j++)
                             {
                                 if (CombinationValues[i].twoEqualsCardValueIds[j] > CombinationValues[i].twoEqualsCardValueIds[j - 1])
                                 {
@@ -504,6 +504,11 @@ namespace Assets.Games.Poker.Game
                                 {
                                     sumOfEqualCardsDoid[i] = CombinationValues[i].twoEqualsCardValueIds[j];
                                 }
+                            }
+                            // A second three-of-a-kind, sorted below the first, is the pair.
+                            if (CombinationValues[i].threeEqualsCardValueIds[1] > sumOfEqualCardsDoid[i])
+                            {
+                                sumOfEqualCardsDoid[i] = CombinationValues[i].threeEqualsCardValueIds[1];
                             }
                             for (int j = 0; j < CombinationValues[i].threeEqualsCardValueIds.Length; j++)
                             {
@@ -931,7 +936,7 @@ namespace Assets.Games.Poker.Game
             // The winner label starts 70 units below the player and rises 200 units over 4 seconds
             // before it is destroyed.
             _tempTransform.position = PlayersController.CurPlayers[winnerId].transform.position - Vector3.up * 70f;
-            _tempTransform.DOLocalMoveY(_tempTransform.position.y + 200f, 4f).OnComplete(() =>
+            _tempTransform.DOLocalMoveY(_tempTransform.localPosition.y + 200f, 4f).OnComplete(() =>
             {
                 Destroy(tempGo);
             });
@@ -956,8 +961,9 @@ namespace Assets.Games.Poker.Game
             {
                 return;
             }
-            // The restart button is hidden when the player's gold is below this location's buy-in.
-            if (PlayerPokerData.Instance.Gold < GameData.Instance.LocationDataPoker.Locations[GameData.Instance.SelectedIdLocation].BuyIn)
+            // The restart button is hidden when the player's gold with the table money is below
+            // this location's buy-in.
+            if (PlayerPokerData.Instance.Gold + PlayersController.Players[PlayerId].AllMoney < GameData.Instance.LocationDataPoker.Locations[GameData.Instance.SelectedIdLocation].BuyIn)
             {
                 RestartButtonGo.SetActive(false);
             }

@@ -311,9 +311,8 @@ namespace Assets.Games.Poker.Game
             // to the end.
             if (AllInCount < CurPlayers.Count - 1)
             {
-                // Seat 0 is not compared; any other seat with a different bet that is not all-in
-                // keeps the round open.
-                for (int i = 1; i < CurPlayers.Count; i++)
+                // Any seat with a different bet that is not all-in keeps the round open.
+                for (int i = 0; i < CurPlayers.Count; i++)
                 {
                     if (lastBet == CurPlayers[i].BetMoney || CurPlayers[i].IsPlayerAllIn)
                         continue;
