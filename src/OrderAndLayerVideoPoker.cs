@@ -10,7 +10,7 @@ public class OrderAndLayerVideoPoker : MonoBehaviour {
     }
     void OnValidate()
     {
-        // Only the order is applied; Layer is stored but never written to the renderer.
+        GetComponent<Renderer>().sortingLayerID = Layer;
         GetComponent<Renderer>().sortingOrder = Order;
     }
 

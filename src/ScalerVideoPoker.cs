@@ -29,8 +29,8 @@ public class ScalerVideoPoker : MonoBehaviour {
         float camHeight = cam.orthographicSize * 2;
         Vector2 camSize = new Vector2(camAspect * camHeight, camHeight);
 
-        // Axes not filled are set to 1 here, not restored to their earlier scale.
-        transform.localScale = new Vector3(FillWidth ? camSize.x / objSize.x : 1, FillHeight ? camSize.y / objSize.y : 1, scale.z);	
+        // Axes not filled keep their earlier scale.
+        transform.localScale = new Vector3(FillWidth ? camSize.x / objSize.x : scale.x, FillHeight ? camSize.y / objSize.y : scale.y, scale.z);	
 	}
 
     public void Fill(bool fillWidth, bool fillHeight)

@@ -65,7 +65,7 @@ namespace Casino.Tests
 
             var felt = Find("Felt").GetComponent<ScalerVideoPoker>();
             felt.Fill(false, true);
-            Near(new Vector3(1, 10, 1), Find("Felt").localScale);
+            Near(new Vector3(160f / 9, 10, 1), Find("Felt").localScale);
         }
 
         [Fact]
