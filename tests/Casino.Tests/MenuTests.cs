@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Assets.MainScripts;
 using Assets.MainScripts.Data;
@@ -32,12 +33,16 @@ namespace Casino.Tests
             Do("click Avatar1/AvatarButton", "click PanelProfile/CloseButton");
             Assert.Equal("495.000", Text("Menu/MoneyMenuText"));
             Assert.Equal("Avatars/avatar_1", Host.Find("Menu/AvatarImage").GetComponent<Image>().sprite.name);
+            // A save from a version with fewer avatars.
+            Data.AvatarsData.Avatars = Data.AvatarsData.Avatars.Take(2).ToArray();
+            Data.AchievemntsData.Achievements[0].Progress = 1;
 
             Restart();
             Assert.Equal("Alice", Data.Name);
             Assert.Equal(495000, Data.Gold);
             Assert.Equal(1, Data.UsedAvatarId);
             Assert.True(Data.AvatarsData.Avatars[1].IsBought);
+            Assert.Equal(1, Data.AchievemntsData.Achievements[0].Progress);
 
             Engine.Quit();
             File.WriteAllText(Path.Combine(DataPath, "WOWCasino_v_0_1.dat"), "not a save");
@@ -139,14 +144,17 @@ namespace Casino.Tests
         [Fact]
         public void TimeAwayFromTheAppComesOffTheBoxAndWheelTimers()
         {
-            StartClosedFor(TimeSpan.Zero);
+            Start();
+            Assert.NotEqual("READY!", Text("MyteryText"));
+            Assert.NotEqual("READY!", Text("WheelText"));
             Do("wait 40");
             var (box, wheel) = (Data.BonusTimer, Data.WheelTimer);
             Engine.Quit();
             Engine.Reset();
-            StartClosedFor(TimeSpan.FromHours(1));
-            Assert.InRange(Data.BonusTimer, box - 3602, box - 3600);
-            Assert.InRange(Data.WheelTimer, wheel - 3602, wheel - 3600);
+            var away = (int)TimeSpan.FromHours(25).TotalSeconds;
+            StartClosedFor(TimeSpan.FromSeconds(away));
+            Assert.InRange(Data.BonusTimer, box - away - 2, box - away);
+            Assert.InRange(Data.WheelTimer, wheel - away - 2, wheel - away);
             Assert.Equal("READY!", Text("MyteryText"));
             Assert.Equal("READY!", Text("WheelText"));
         }
@@ -161,7 +169,7 @@ namespace Casino.Tests
                 UnityEngine.Random.InitState(seed);
                 var roll = UnityEngine.Random.Range(0, 100);
                 UnityEngine.Random.InitState(seed);
-                var expected = roll <= 50 ? Data.Reward1 : roll <= 80 ? Data.Reward2 : Data.Reward3;
+                var expected = roll < 50 ? Data.Reward1 : roll < 80 ? Data.Reward2 : Data.Reward3;
                 Assert.Equal(expected, getBoxReward.Invoke(null, null));
             }
         }

@@ -252,7 +252,7 @@ namespace Assets.MainScripts
 			});
 
 			// These subscriptions target a persistent singleton and are removed again in
-			// OnDestroy, except UseNewAvatarAction.
+			// OnDestroy.
 			Singleton<GameData>.Instance.GoldChanged += UpdateTextGold;
 			
 			UpdateAvatar();
@@ -295,22 +295,22 @@ namespace Assets.MainScripts
 		}
 
 		/// <summary>
-		/// Draws an integer 0..99. With Change1=50, Change2=30, Change3=20: 0..50 gives Reward1,
-		/// 51..80 gives Reward2, 81..99 gives Reward3. Any roll above the sum of the three also
+		/// Draws an integer 0..99. With Change1=50, Change2=30, Change3=20: 0..49 gives Reward1,
+		/// 50..79 gives Reward2, 80..99 gives Reward3. Any roll from the sum of the three up also
 		/// falls back to Reward1.
 		/// </summary>
 		private static int GetBoxReward()
 		{
 			var probability = Random.Range(0, 100);
 
-			if (probability > Singleton<GameData>.Instance.Change1 &&
-			    probability <= Singleton<GameData>.Instance.Change1 + Singleton<GameData>.Instance.Change2)
+			if (probability >= Singleton<GameData>.Instance.Change1 &&
+			    probability < Singleton<GameData>.Instance.Change1 + Singleton<GameData>.Instance.Change2)
 			{
 				return Singleton<GameData>.Instance.Reward2;
 			}
 
-			if (probability > Singleton<GameData>.Instance.Change2 + Singleton<GameData>.Instance.Change1 &&
-			    probability <= Singleton<GameData>.Instance.Change1 + Singleton<GameData>.Instance.Change2 +
+			if (probability >= Singleton<GameData>.Instance.Change2 + Singleton<GameData>.Instance.Change1 &&
+			    probability < Singleton<GameData>.Instance.Change1 + Singleton<GameData>.Instance.Change2 +
 			    Singleton<GameData>.Instance.Change3)
 			{
 				return Singleton<GameData>.Instance.Reward3;
@@ -355,6 +355,8 @@ namespace Assets.MainScripts
 		private void OnDestroy()
 		{
 			Singleton<GameData>.Instance.GoldChanged -= UpdateTextGold;
+
+			Singleton<GameData>.Instance.UseNewAvatarAction -= UpdateAvatar;
 
 			Singleton<GameData>.Instance.TimerAction -= SetTimerBonus;
 

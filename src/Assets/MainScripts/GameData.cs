@@ -233,7 +233,8 @@ namespace Assets.MainScripts
 
 		private void LevelUp()
 		{
-			while (CurrentLvl < 40 && LevelPlayerData.LevelPlayer[CurrentLvl + 1].Cost < Exp)
+			// The exp bars read the next level's cost, so the top level is the last but one entry.
+			while (CurrentLvl < LevelPlayerData.LevelPlayer.Length - 2 && LevelPlayerData.LevelPlayer[CurrentLvl + 1].Cost < Exp)
 			{
 				CurrentLvl++;
 				Exp = 0;

@@ -46,6 +46,7 @@ namespace Assets.MainScripts
         public void Init(int id)
         {
 			GameButton.onClick.RemoveAllListeners();
+			_isClose = true;
 
 			switch (GameType)
 			{
@@ -57,6 +58,7 @@ namespace Assets.MainScripts
                         {
                             Singleton<GameManager>.Instance.LoadPokerGame();
                             Singleton<GameData>.Instance.Gold -= Singleton<GameData>.Instance.LocationDataPoker.Locations[id].BuyIn;
+                            return;
                         }
 
                         var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",
@@ -75,6 +77,7 @@ namespace Assets.MainScripts
                         if (!_isClose)
                         {
                             Singleton<GameManager>.Instance.LoadVideoPokerGame();
+                            return;
                         }
 
                         var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",
@@ -91,6 +94,7 @@ namespace Assets.MainScripts
                         if (!_isClose)
                         {
                             Singleton<GameManager>.Instance.LoadBlackJackGame();
+                            return;
                         }
 
                         var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",
@@ -107,6 +111,7 @@ namespace Assets.MainScripts
 						if (!_isClose)
 						{
 							Singleton<GameManager>.Instance.LoadSlotsGame(id);
+							return;
 						}
 
 						var text = _isComing ? "Coming soon" : string.Format("Require to unlock:\nLevel - {0}, \n Tier - {1}",

@@ -79,21 +79,19 @@ namespace Assets.MainScripts
         
         
         /// <summary>
-        /// On losing focus it stores the current time. On regaining focus it subtracts the elapsed
-        /// hours, minutes and seconds from the timer. Only the time-of-day part of the subtraction
-        /// is used.
+        /// On losing focus it stores the current time. On regaining focus it subtracts the whole
+        /// time elapsed since then from the timer; with no stored time nothing has elapsed.
         /// </summary>
         private void OnApplicationFocus(bool hasFocus)
         {
             isFocus = hasFocus;
             if (isFocus)
             {
-                var defDateTime = GetDateTime("dateTimeWheel", DateTime.Today);
+                var defDateTime = GetDateTime("dateTimeWheel", DateTime.Now);
 
-                var f1 = DateTime.Now.AddDays(-defDateTime.Day).AddHours(-defDateTime.Hour).AddMinutes(-defDateTime.Minute)
-                    .AddSeconds(-defDateTime.Second);
+                var f1 = DateTime.Now - defDateTime;
 
-                Singleton<GameData>.Instance.WheelTimer -= (f1.Second + f1.Minute * 60 + f1.Hour * 60 * 60);
+                Singleton<GameData>.Instance.WheelTimer -= (int)f1.TotalSeconds;
             }
             else
             {

@@ -72,20 +72,19 @@ namespace Assets.MainScripts
         
         
         /// <summary>
-        /// Uses the "dateTime" key to measure time spent away; only the hours, minutes and seconds
-        /// of the difference are subtracted.
+        /// Uses the "dateTime" key to measure time spent away; the whole difference is subtracted,
+        /// and with no stored time nothing has elapsed.
         /// </summary>
         private void OnApplicationFocus(bool hasFocus)
         {
             isFocus = hasFocus;
             if (isFocus)
             {
-                var defDateTime = GetDateTime("dateTime", System.DateTime.Today);
+                var defDateTime = GetDateTime("dateTime", System.DateTime.Now);
 
-                var f1 = System.DateTime.Now.AddDays(-defDateTime.Day).AddHours(-defDateTime.Hour).AddMinutes(-defDateTime.Minute)
-                    .AddSeconds(-defDateTime.Second);
+                var f1 = System.DateTime.Now - defDateTime;
 
-                Singleton<GameData>.Instance.BonusTimer -= (f1.Second + f1.Minute * 60 + f1.Hour * 60 * 60);
+                Singleton<GameData>.Instance.BonusTimer -= (int)f1.TotalSeconds;
             }
             else
             {

@@ -30,16 +30,16 @@ namespace Assets.MainScripts.Data
 
         public void Save()
         {
+            if (Singleton<GameData>.Instance == null)
+            {
+                return;
+            }
+
             using (FileStream file = File.Create(Application.persistentDataPath + SavePath))
             {
                 BinaryFormatter bf = new BinaryFormatter();
 
                 Debug.Log("<b>File saved at: </b>" + Application.persistentDataPath + SavePath);
-
-                if (Singleton<GameData>.Instance == null)
-                {
-                    return;
-                }
 
                 SaveDataPlayers save = new SaveDataPlayers(Singleton<GameData>.Instance.Gold, Singleton<GameData>.Instance.Exp, Singleton<GameData>.Instance.Pts,
                     Singleton<GameData>.Instance.Name, Singleton<GameData>.Instance.LastName, Singleton<GameData>.Instance.CurrentLvl, Singleton<GameData>.Instance.CurrentVip,
@@ -90,7 +90,7 @@ namespace Assets.MainScripts.Data
                     Singleton<GameData>.Instance.BonusTimer = data.BonusTimer;
                     Singleton<GameData>.Instance.WheelTimer = data.WheelTimer;
 
-                    for (int i = 0; i < Singleton<GameData>.Instance.AvatarsData.Avatars.Length; i++)
+                    for (int i = 0; i < Singleton<GameData>.Instance.AvatarsData.Avatars.Length && i < data.Avatars.Count; i++)
                     {
                         Singleton<GameData>.Instance.AvatarsData.Avatars[i].Cost = data.Avatars[i].Cost;
                         Singleton<GameData>.Instance.AvatarsData.Avatars[i].IsBought = data.Avatars[i].IsBought;
