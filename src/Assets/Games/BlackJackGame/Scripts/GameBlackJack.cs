@@ -290,9 +290,6 @@ namespace Assets.Games.BlackJackGame.Scripts {
                 // that stands on 21 once the card is in.
                 if (ActivePlayer.IsSplit && ActivePlayer.CurrentHand == 1) {
                     StartCoroutine("HitCoroutine");
-                    if (ActivePlayer.Hands[ActivePlayer.CurrentHand].Sum >= 21) {
-                        Stand();
-                    }
                 }
                 // Split is offered only on an unsplit first hand whose two cards have equal Value,
                 // and only if the balance covers a second equal bet.
