@@ -31,9 +31,9 @@ namespace Assets.Games.BlackJackGame.Scripts
 
             ShuffleDeck(cardDeck);
 
-            foreach (var i in cardDeck)
+            foreach (var card in cardDeck)
             {
-                Push(i);
+                Push(card);
             }
         }
 
@@ -44,15 +44,15 @@ namespace Assets.Games.BlackJackGame.Scripts
         static void ShuffleDeck(List<GameCard> cardDeck)
         {
             var n = cardDeck.Count;
-            var deck2 = new GameCard[n];
+            var shuffled = new GameCard[n];
             for (var i = 0; i < n; i++)
             {
                 var id = Random.Range(0, cardDeck.Count);
-                deck2[i] = cardDeck[id];
+                shuffled[i] = cardDeck[id];
                 cardDeck.RemoveAt(id);
             }
 
-            cardDeck.AddRange(deck2);
+            cardDeck.AddRange(shuffled);
         }
 
         public void Push(GameCard card)

@@ -205,7 +205,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
         }
         ///Кнопка Стэнд, отказ от добавления карты, переход хода
         public void Stand() {
-            GameObject.Find("DownSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("DownSnd").GetComponent<AudioSource>().Play();
             // Stops pending hit, double or split coroutines before the turn moves on, so they
             // cannot deal to the next hand.
             StopAllCoroutines();
@@ -232,17 +232,17 @@ namespace Assets.Games.BlackJackGame.Scripts {
         }
         ///Кнопка сплит c вычетом из дежег ставки
         public void Split() {
-            GameObject.Find("DownSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("DownSnd").GetComponent<AudioSource>().Play();
             StartCoroutine("SplitCoroutine");
         }
         /// Кнопка дабл c вычетом из дежег ставки
         public void Double() {
-            GameObject.Find("DownSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("DownSnd").GetComponent<AudioSource>().Play();
             StartCoroutine("DoubleCoroutine");
         }
         /// <summary> не релевантная кнопка, была от прошлого разработчика</summary>
         public void Sorento() {
-            GameObject.Find("DownSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("DownSnd").GetComponent<AudioSource>().Play();
             StartCoroutine("SorentoCoroutine");
         }
         /// <summary> установка ставки, с проверкой на минимальную.. денг наявность</summary>
@@ -266,7 +266,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
             BetPanel.Chip = false;
             DealButton.gameObject.SetActive(false);
             ClearButton.gameObject.SetActive(false);
-            GameObject.Find("HitSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("HitSnd").GetComponent<AudioSource>().Play();
             StartCoroutine("AddFirstCards");
         }
         ///Диллер
@@ -385,7 +385,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
                         ActivePlayer.transform.GetChild(0).Find("Scores").gameObject.SetActive(true);
                     }
                     if (_queueIterator != 0 || _queueIterator == 0 && i == 0) {
-                        ActivePlayer.Hands[0].Cards[i].GetComponent<GameCard>().IsOpen = true;
+                        ActivePlayer.Hands[0].Cards[i].IsOpen = true;
                     }
                     ++_queueIterator;
                 }
@@ -508,7 +508,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
         IEnumerator AddCard() {
             BtnGameOff();
             GameCard card = Deck.Pop();
-            GameObject.Find("CardSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("CardSnd").GetComponent<AudioSource>().Play();
             float playerX = ActivePlayer.Hands[ActivePlayer.CurrentHand].transform.position.x +
                     ActivePlayer.Hands[ActivePlayer.CurrentHand].PrevPosition + 0.8f;
             float playerY = ActivePlayer.Hands[ActivePlayer.CurrentHand].CardSpown.transform.position.y;
@@ -549,83 +549,83 @@ namespace Assets.Games.BlackJackGame.Scripts {
             // for a push, 2x for a win, 3x for a two-card 21. GameManager.GetChips may change each
             // amount. cash only tracks net profit for the panel: with a bet of 10, a two-card 21
             // adds 30 to Money and 20 to cash.
-            for (int a = 0; a < 2; ++a) {
-                if (Player.Hands[a].Sum != 0) {
+            for (int i = 0; i < 2; ++i) {
+                if (Player.Hands[i].Sum != 0) {
                     // Against a dealer two-card 21, only a player two-card 21 pushes; every other
                     // hand loses.
                     if (Players[0].Hands[0].Sum == 21 && Players[0].Hands[0].Cards.Count == 2) {
-                        if (Player.Hands[a].Sum == 21 && Player.Hands[a].Cards.Count == 2) {
-                            long b = Player.Hands[a].Bet;
+                        if (Player.Hands[i].Sum == 21 && Player.Hands[i].Cards.Count == 2) {
+                            long payout = Player.Hands[i].Bet;
                             if (GameManager.Instance) {
-                                b = GameManager.Instance.GetChips(b);
+                                payout = GameManager.Instance.GetChips(payout);
                             }
-                            DataBlackJack.Instance.Money += b;
+                            DataBlackJack.Instance.Money += payout;
                             PlayerPrefs.SetFloat("Credits", System.Convert.ToSingle(DataBlackJack.Instance.Money));
                             PlayerPrefs.Save();
                         }
                         else {
-                            cash -= Player.Hands[a].Bet;
+                            cash -= Player.Hands[i].Bet;
                         }
                     }
                     else if (Players[0].Hands[0].Sum > 21) {
-                        if (Player.Hands[a].Sum == 21 && Player.Hands[a].Cards.Count == 2) {
-                            long b = Player.Hands[a].Bet * 3;
+                        if (Player.Hands[i].Sum == 21 && Player.Hands[i].Cards.Count == 2) {
+                            long payout = Player.Hands[i].Bet * 3;
                             if (GameManager.Instance) {
-                                b = GameManager.Instance.GetChips(b);
+                                payout = GameManager.Instance.GetChips(payout);
                             }
-                            DataBlackJack.Instance.Money += b;
-                            cash += Player.Hands[a].Bet * 2;
+                            DataBlackJack.Instance.Money += payout;
+                            cash += Player.Hands[i].Bet * 2;
                             PlayerPrefs.SetFloat("Credits", System.Convert.ToSingle(DataBlackJack.Instance.Money));
                             PlayerPrefs.Save();
                         }
-                        else if (Player.Hands[a].Sum <= 21) {
-                            long b = Player.Hands[a].Bet * 2;
+                        else if (Player.Hands[i].Sum <= 21) {
+                            long payout = Player.Hands[i].Bet * 2;
                             if (GameManager.Instance) {
-                                b = GameManager.Instance.GetChips(b);
+                                payout = GameManager.Instance.GetChips(payout);
                             }
-                            DataBlackJack.Instance.Money += b;
-                            cash += Player.Hands[a].Bet;
+                            DataBlackJack.Instance.Money += payout;
+                            cash += Player.Hands[i].Bet;
                             PlayerPrefs.SetFloat("Credits", System.Convert.ToSingle(DataBlackJack.Instance.Money));
                             PlayerPrefs.Save();
                         }
                         else {
-                            cash -= Player.Hands[a].Bet;
+                            cash -= Player.Hands[i].Bet;
                         }
                     }
                     else if (Players[0].Hands[0].Sum <= 21) {
                         // An equal sum is checked first, so a player two-card 21 against a dealer
                         // 21 made with more cards counts as a push.
-                        if (Player.Hands[a].Sum == Players[0].Hands[0].Sum) {
-                            long b = Player.Hands[a].Bet;
+                        if (Player.Hands[i].Sum == Players[0].Hands[0].Sum) {
+                            long payout = Player.Hands[i].Bet;
                             if (GameManager.Instance) {
-                                b = GameManager.Instance.GetChips(b);
+                                payout = GameManager.Instance.GetChips(payout);
                             }
-                            DataBlackJack.Instance.Money += b;
+                            DataBlackJack.Instance.Money += payout;
                             PlayerPrefs.SetFloat("Credits", System.Convert.ToSingle(DataBlackJack.Instance.Money));
                             PlayerPrefs.Save();
                         }
-                        else if (Player.Hands[a].Sum == 21 && Player.Hands[a].Cards.Count == 2) {
-                            long b = Player.Hands[a].Bet * 3;
+                        else if (Player.Hands[i].Sum == 21 && Player.Hands[i].Cards.Count == 2) {
+                            long payout = Player.Hands[i].Bet * 3;
                             if (GameManager.Instance) {
-                                b = GameManager.Instance.GetChips(b);
+                                payout = GameManager.Instance.GetChips(payout);
                             }
-                            DataBlackJack.Instance.Money += b;
-                            cash += Player.Hands[a].Bet * 2;
+                            DataBlackJack.Instance.Money += payout;
+                            cash += Player.Hands[i].Bet * 2;
                             PlayerPrefs.SetFloat("Credits", System.Convert.ToSingle(DataBlackJack.Instance.Money));
                             PlayerPrefs.Save();
                         }
-                        else if (Player.Hands[a].Sum <= 21 && Player.Hands[a].Sum >= Players[0].Hands[0].Sum) {
-                            long b = Player.Hands[a].Bet * 2;
+                        else if (Player.Hands[i].Sum <= 21 && Player.Hands[i].Sum >= Players[0].Hands[0].Sum) {
+                            long payout = Player.Hands[i].Bet * 2;
                             if (GameManager.Instance) {
-                                b = GameManager.Instance.GetChips(b);
+                                payout = GameManager.Instance.GetChips(payout);
                             }
-                            DataBlackJack.Instance.Money += b;
-                            cash += Player.Hands[a].Bet;
+                            DataBlackJack.Instance.Money += payout;
+                            cash += Player.Hands[i].Bet;
                             PlayerPrefs.SetFloat("Credits", System.Convert.ToSingle(DataBlackJack.Instance.Money));
                             PlayerPrefs.Save();
                         }
                         else {
-                            cash -= Player.Hands[a].Bet;
+                            cash -= Player.Hands[i].Bet;
                         }
                     }
                 }

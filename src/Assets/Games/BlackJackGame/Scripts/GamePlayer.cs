@@ -70,7 +70,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
         }
 
         public void AddBet(int bet) {
-            GameObject.Find("HitSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("HitSnd").GetComponent<AudioSource>().Play();
             // The chips sprite is keyed by the amount just added, not by the running total; an
             // amount with no chip of its own keeps the sprite shown.
             Sprite sprite;
@@ -80,7 +80,7 @@ namespace Assets.Games.BlackJackGame.Scripts {
         }
 
         public void SetBet() {
-            GameObject.Find("DownSnd").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("DownSnd").GetComponent<AudioSource>().Play();
             ChipsImage.sprite = DataBlackJack.Instance.Sprites[DataBlackJack.Instance.MinBet + string.Empty];
             Hands[CurrentHand].Bet = DataBlackJack.Instance.MinBet;
             BetText.text = Hands[CurrentHand].Bet.ToString();

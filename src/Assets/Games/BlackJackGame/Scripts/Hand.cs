@@ -21,7 +21,7 @@ namespace Assets.Games.BlackJackGame.Scripts
 
         public float OffsetPerCard = 0.9f;
 
-        private Vector3 firsScorePosition;
+        private Vector3 firstScorePosition;
 
         public Hand()
         {
@@ -32,7 +32,7 @@ namespace Assets.Games.BlackJackGame.Scripts
         void Start()
         {
             if (ScoreSprite)
-                firsScorePosition = ScoreSprite.position;
+                firstScorePosition = ScoreSprite.position;
         }
 
         public int Bet { get; set; }
@@ -55,7 +55,7 @@ namespace Assets.Games.BlackJackGame.Scripts
             Cards.Add(card);
             // An ace counts 11 only if that keeps the sum at 21 or less; otherwise it counts 1 and
             // is marked IsLess.
-            if (card.GetComponent<GameCard>().Value == 1)
+            if (card.Value == 1)
             {
                 if (Sum + 11 <= 21)
                 {
@@ -68,13 +68,13 @@ namespace Assets.Games.BlackJackGame.Scripts
                     card.IsLess = true;
                 }
             }
-            else if (card.GetComponent<GameCard>().Value > 10 && card.GetComponent<GameCard>().Value < 14)
+            else if (card.Value > 10 && card.Value < 14)
             {
                 Sum = Sum + 10;
             }
             else
             {
-                Sum = Sum + card.GetComponent<GameCard>().Value;
+                Sum = Sum + card.Value;
             }
 
             // On a bust, every ace still counted as 11 drops 10. Example: A(11) + 9 = 20, then
@@ -112,7 +112,7 @@ namespace Assets.Games.BlackJackGame.Scripts
             _isSubstract = false;
             if (ScoreSprite)
             {
-                ScoreSprite.position = firsScorePosition;
+                ScoreSprite.position = firstScorePosition;
             }
         }
 

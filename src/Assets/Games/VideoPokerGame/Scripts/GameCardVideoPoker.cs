@@ -20,7 +20,7 @@ namespace Assets.Games.VideoPokerGame.Scripts
             // handlers on one tap.
             CardButton.onClick.RemoveAllListeners();
             CardButton.onClick.AddListener(Holding);
-            GameObject.Find("Card").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("Card").GetComponent<AudioSource>().Play();
         }
         public bool IsOpen { get; set; }
         public bool Used { get; set; }

@@ -218,7 +218,7 @@ namespace Assets.Games.VideoPokerGame.Scripts
                     StaticDataVideoPoker.Instance.Money += add;
                     WinText.text = add.ToString();
                 }
-                GameObject.Find("Money").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+                GameObject.Find("Money").GetComponent<AudioSource>().Play();
             }
                        
             MoneyText.text = StaticDataVideoPoker.Instance.Money.ToString();
@@ -273,7 +273,7 @@ namespace Assets.Games.VideoPokerGame.Scripts
             amount = number > StaticDataVideoPoker.Instance.Money - bet ? StaticDataVideoPoker.Instance.Money - bet : number;
             bet += amount;
             BetText.text = bet.ToString();
-            GameObject.Find("Bet").GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+            GameObject.Find("Bet").GetComponent<AudioSource>().Play();
         }
 
         public void check_bet()
