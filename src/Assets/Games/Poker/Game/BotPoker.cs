@@ -182,28 +182,28 @@ namespace Assets.Games.Poker.Game
             } 
             if (DangerLevel < CallDangerLevel)
             {
-                var d = 0;
-                float t;
-                // When facing a bet, d starts as the amount needed to match it, and the raise
+                var raise = 0;
+                float bigBlinds;
+                // When facing a bet, raise starts as the amount needed to match it, and the raise
                 // range is shifted down by MinRaiseKoef.
                 if (GamePokerController.Instance.CurHighestBet > _player.BetMoney)
                 {
-                    d = GamePokerController.Instance.CurHighestBet - _player.BetMoney;
-                    t = 2f - DangerLevel + Random.Range(0, MaxRaiseKoef - MinRaiseKoef);
+                    raise = GamePokerController.Instance.CurHighestBet - _player.BetMoney;
+                    bigBlinds = 2f - DangerLevel + Random.Range(0, MaxRaiseKoef - MinRaiseKoef);
                 }
 
                 else
                 {
-					t = 2f - DangerLevel + Random.Range(MinRaiseKoef, MaxRaiseKoef);
+					bigBlinds = 2f - DangerLevel + Random.Range(MinRaiseKoef, MaxRaiseKoef);
                 }
 
                 // The raise is a whole number of big blinds, truncated. Example: DangerLevel 0.1
-                // and a random 2.5 give t = 4.4, so 4 big blinds.
-                d += (int)t * GamePokerController.Instance.BigBlind;
+                // and a random 2.5 give 4.4, so 4 big blinds.
+                raise += (int)bigBlinds * GamePokerController.Instance.BigBlind;
 
                 // If the raise is more than the bot owns, it goes all-in only when danger is
                 // negative; otherwise it calls.
-                if (d > _player.AllMoney)
+                if (raise > _player.AllMoney)
                 {
                     if (DangerLevel < 0)
                     {
@@ -215,7 +215,7 @@ namespace Assets.Games.Poker.Game
                     }
                     return;
                 }
-				GamePokerController.Instance.PlayersController.BotRaise(d);
+				GamePokerController.Instance.PlayersController.BotRaise(raise);
             }
             else
             {

@@ -101,10 +101,10 @@ namespace Assets.Games.Poker.Game
         }
 
         /// <summary>
-        /// Splits each player's contribution across the side pots and the open pot. arr is indexed
+        /// Splits each player's contribution across the side pots and the open pot. bets is indexed
         /// by player. AllIns holds all-in amounts.
         /// </summary>
-        public void AddBankMoney(List<int> arr)
+        public void AddBankMoney(List<int> bets)
         {
             Debug.Log("startAddToBank");
 
@@ -127,14 +127,14 @@ namespace Assets.Games.Poker.Game
 
             if (allInCount > 0)
             {
-                for (int i = 0; i < arr.Count; i++)
+                for (int i = 0; i < bets.Count; i++)
                 {
                     for (int j = 0; j < this.AllIns.Count; j++)
                     {
                         // Each pot j takes the slice between AllIns[j-1] and AllIns[j]. For
                         // all-ins of 50 and 120 with a bet of 200: pot0 +50, pot1 +70, open pot
                         // +80.
-                        if (arr[i] > this.AllIns[j])
+                        if (bets[i] > this.AllIns[j])
                         {
                             this.Banks[(this._curUseBankCount - this.AllIns.Count) + j].bankMoney += this.AllIns[j];
                             if (j - 1 >= 0)
@@ -157,7 +157,7 @@ namespace Assets.Games.Poker.Game
                             {
                                 // Any excess above the highest all-in goes to the pot still open
                                 // for betting.
-                                this.Banks[this._curUseBankCount].bankMoney += arr[i] - this.AllIns[j];
+                                this.Banks[this._curUseBankCount].bankMoney += bets[i] - this.AllIns[j];
                                 this.Banks[this._curUseBankCount].bankMoneyText.text =
                                   this.Banks[this._curUseBankCount].bankMoney.ToString();
                                 if (this.Banks[this._curUseBankCount].chipImageGO)
@@ -166,7 +166,7 @@ namespace Assets.Games.Poker.Game
                                 }
                             }
                         }
-                        else if (arr[i] == this.AllIns[j])
+                        else if (bets[i] == this.AllIns[j])
                         {
                             this.Banks[(this._curUseBankCount - this.AllIns.Count) + j].bankMoney += this.AllIns[j];
                             if (j - 1 >= 0)
@@ -194,7 +194,7 @@ namespace Assets.Games.Poker.Game
                         {
                             // A bet below this level puts what is left of it into pot j and stops,
                             // since it cannot reach higher pots.
-                            this.Banks[(this._curUseBankCount - this.AllIns.Count) + j].bankMoney += arr[i];
+                            this.Banks[(this._curUseBankCount - this.AllIns.Count) + j].bankMoney += bets[i];
                             if (j - 1 >= 0)
                             {
                                 this.Banks[(this._curUseBankCount - this.AllIns.Count) + j].bankMoney -=
@@ -220,9 +220,9 @@ namespace Assets.Games.Poker.Game
             }
             else
             {
-                foreach (int t in arr)
+                foreach (int bet in bets)
                 {
-                    this.Banks[this._curUseBankCount].bankMoney += t;
+                    this.Banks[this._curUseBankCount].bankMoney += bet;
                     this.Banks[this._curUseBankCount].bankMoneyText.text =
                       this.Banks[this._curUseBankCount].bankMoney.ToString();
                     if (this.Banks[this._curUseBankCount].chipImageGO)

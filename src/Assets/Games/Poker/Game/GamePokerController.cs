@@ -76,7 +76,7 @@ namespace Assets.Games.Poker.Game
                 BigBlind = GameData.Instance.LocationDataPoker.Locations[GameData.Instance.SelectedIdLocation].Stack;
                 // bet is SelectedIdLocation * 5, so location 0 gives 0 and the turn time stays
                 // unchanged.
-                int bet = GameData.Instance.SelectedIdLocation * 4 + GameData.Instance.SelectedIdLocation;
+                int bet = GameData.Instance.SelectedIdLocation * 5;
                 if (bet > 0)
                 {
                     // Integer division shortens the human player's turn on higher locations. For
@@ -320,17 +320,17 @@ namespace Assets.Games.Poker.Game
                 if (PlayersController.CurPlayers[i].PossibleBanks >= bankId)
                 {
                     CombinationsController.CheckCombinations(PlayersController.CurPlayers[i].Cards, DeckPoker.Cards);
-                    var CombinationValueNew = new CombinationValue();
-                    CombinationValueNew.range = CombinationsController.curCombinationRange;
-                    CombinationValueNew.cardValue = CombinationsController.curCombinationCardValue;
-                    CombinationValueNew.fourEqualsCardValueId = CombinationsController.fourEqualsCardValueId;
-                    CombinationValueNew.streetStartCardValue = CombinationsController.streetStartCardValue;
-                    CombinationValueNew.twoEqualsCardValueIds = CombinationsController.twoEqualsCardValueIds;
-                    CombinationValueNew.threeEqualsCardValueIds = CombinationsController.threeEqualsCardValueIds;
-                    CombinationValueNew.fiveCardsOneSuit = CombinationsController.fiveCardsOneSuit;
-                    CombinationValueNew.ownerId = i;
-                    CombinationValues.Add(CombinationValueNew);
-                    CombinationValuesForDebug.Add(CombinationValueNew);
+                    var combinationValue = new CombinationValue();
+                    combinationValue.range = CombinationsController.curCombinationRange;
+                    combinationValue.cardValue = CombinationsController.curCombinationCardValue;
+                    combinationValue.fourEqualsCardValueId = CombinationsController.fourEqualsCardValueId;
+                    combinationValue.streetStartCardValue = CombinationsController.streetStartCardValue;
+                    combinationValue.twoEqualsCardValueIds = CombinationsController.twoEqualsCardValueIds;
+                    combinationValue.threeEqualsCardValueIds = CombinationsController.threeEqualsCardValueIds;
+                    combinationValue.fiveCardsOneSuit = CombinationsController.fiveCardsOneSuit;
+                    combinationValue.ownerId = i;
+                    CombinationValues.Add(combinationValue);
+                    CombinationValuesForDebug.Add(combinationValue);
                     IntArray intArrayNew = new IntArray();
                     // The array reference is stored as is, so it holds whatever
                     // CombinationsController left in maxCardsValue for this player.
@@ -450,8 +450,7 @@ namespace Assets.Games.Poker.Game
                     }
                     if (!isNeedContinue)
                     {
-                        var tempWin = CombinationValues[0];
-                        winnerPlayerId = tempWin.ownerId;
+                        winnerPlayerId = CombinationValues[0].ownerId;
                         isWinnerFinding = true;
                     }
                 }
@@ -493,44 +492,44 @@ namespace Assets.Games.Poker.Game
                         isNeedContinue = false;
                         // For each candidate, the highest pair value and the highest
                         // three-of-a-kind value.
-                        int[] sumOfEqualCardsDoid = new int[CombinationValues.Count];
-                        int[] sumOfEqualCardsTrio = new int[CombinationValues.Count];
+                        int[] pairValues = new int[CombinationValues.Count];
+                        int[] tripValues = new int[CombinationValues.Count];
 
                         for (int i = 0; i < CombinationValues.Count; i++)
                         {
                             for (int j = 0; j < CombinationValues[i].twoEqualsCardValueIds.Length; j++)
                             {
-                                if (CombinationValues[i].twoEqualsCardValueIds[j] > sumOfEqualCardsDoid[i])
+                                if (CombinationValues[i].twoEqualsCardValueIds[j] > pairValues[i])
                                 {
-                                    sumOfEqualCardsDoid[i] = CombinationValues[i].twoEqualsCardValueIds[j];
+                                    pairValues[i] = CombinationValues[i].twoEqualsCardValueIds[j];
                                 }
                             }
                             // A second three-of-a-kind, sorted below the first, is the pair.
-                            if (CombinationValues[i].threeEqualsCardValueIds[1] > sumOfEqualCardsDoid[i])
+                            if (CombinationValues[i].threeEqualsCardValueIds[1] > pairValues[i])
                             {
-                                sumOfEqualCardsDoid[i] = CombinationValues[i].threeEqualsCardValueIds[1];
+                                pairValues[i] = CombinationValues[i].threeEqualsCardValueIds[1];
                             }
                             for (int j = 0; j < CombinationValues[i].threeEqualsCardValueIds.Length; j++)
                             {
-                                if (CombinationValues[i].threeEqualsCardValueIds[j] > sumOfEqualCardsTrio[i])
+                                if (CombinationValues[i].threeEqualsCardValueIds[j] > tripValues[i])
                                 {
-                                    sumOfEqualCardsTrio[i] = CombinationValues[i].threeEqualsCardValueIds[j];
+                                    tripValues[i] = CombinationValues[i].threeEqualsCardValueIds[j];
                                 }
                             }
 
                         }
                         bool isWin = false;
-                        int curWinner = sumOfEqualCardsTrio[0];
-                        for (int i = 1; i < sumOfEqualCardsTrio.Length; i++)
+                        int curWinner = tripValues[0];
+                        for (int i = 1; i < tripValues.Length; i++)
                         {
-                            if (sumOfEqualCardsTrio[i] > curWinner)
+                            if (tripValues[i] > curWinner)
                             {
                                 CombinationValues.RemoveAt(0);
                                 MaxCardsValues.RemoveAt(0);
                                 isWin = true;
                                 break;
                             }
-                            else if (sumOfEqualCardsTrio[i] < curWinner)
+                            else if (tripValues[i] < curWinner)
                             {
                                 CombinationValues.RemoveAt(i);
                                 MaxCardsValues.RemoveAt(i);
@@ -545,17 +544,17 @@ namespace Assets.Games.Poker.Game
                             continue;
                         }
 
-                        curWinner = sumOfEqualCardsDoid[0];
-                        for (int i = 1; i < sumOfEqualCardsDoid.Length; i++)
+                        curWinner = pairValues[0];
+                        for (int i = 1; i < pairValues.Length; i++)
                         {
-                            if (sumOfEqualCardsDoid[i] > curWinner)
+                            if (pairValues[i] > curWinner)
                             {
                                 CombinationValues.RemoveAt(0);
                                 MaxCardsValues.RemoveAt(0);
                                 isWin = true;
                                 break;
                             }
-                            else if (sumOfEqualCardsDoid[i] < curWinner)
+                            else if (pairValues[i] < curWinner)
                             {
                                 CombinationValues.RemoveAt(i);
                                 MaxCardsValues.RemoveAt(i);
@@ -584,8 +583,7 @@ namespace Assets.Games.Poker.Game
                     }
                     if (!isNeedContinue)
                     {
-                        var tempWin = CombinationValues[0];
-                        winnerPlayerId = tempWin.ownerId;
+                        winnerPlayerId = CombinationValues[0].ownerId;
                         isWinnerFinding = true;
                     }
                 }
@@ -661,8 +659,7 @@ namespace Assets.Games.Poker.Game
                     }
                     if (!isNeedContinue)
                     {
-                        var tempWin = CombinationValues[0];
-                        winnerPlayerId = tempWin.ownerId;
+                        winnerPlayerId = CombinationValues[0].ownerId;
                         isWinnerFinding = true;
                     }
                 }
@@ -711,15 +708,13 @@ namespace Assets.Games.Poker.Game
                         }
                         if (!isNeedContinue)
                         {
-                            var tempWin = CombinationValues[0];
-                            winnerPlayerId = tempWin.ownerId;
+                            winnerPlayerId = CombinationValues[0].ownerId;
                             isWinnerFinding = true;
                         }
                     }
                     else
                     {
-                        var tempWin = winnerMaxValue.First();
-                        winnerPlayerId = tempWin.ownerId;
+                        winnerPlayerId = winnerMaxValue.First().ownerId;
                         isWinnerFinding = true;
                     }
                 }
@@ -768,8 +763,7 @@ namespace Assets.Games.Poker.Game
                     }
                     if (!isNeedContinue)
                     {
-                        var tempWin = CombinationValues[0];
-                        winnerPlayerId = tempWin.ownerId;
+                        winnerPlayerId = CombinationValues[0].ownerId;
                         isWinnerFinding = true;
                     }
                 }
@@ -794,17 +788,17 @@ namespace Assets.Games.Poker.Game
                                 isNeedToSplit = true;
                                 break;
                             }
-                            int tempNumber = MaxCardsValues[0].Array[j];
+                            int winnerValue = MaxCardsValues[0].Array[j];
                             for (int i = 1; i < MaxCardsValues.Count; i++)
                             {
-                                if (MaxCardsValues[i].Array[j] > tempNumber)
+                                if (MaxCardsValues[i].Array[j] > winnerValue)
                                 {
                                     CombinationValues.RemoveAt(0);
                                     MaxCardsValues.RemoveAt(0);
                                     isWin = true;
                                     break;
                                 }
-                                else if (MaxCardsValues[i].Array[j] < tempNumber)
+                                else if (MaxCardsValues[i].Array[j] < winnerValue)
                                 {
                                     CombinationValues.RemoveAt(i);
                                     MaxCardsValues.RemoveAt(i);
@@ -843,8 +837,7 @@ namespace Assets.Games.Poker.Game
                     }
                     if (!isNeedContinue)
                     {
-                        var tempWin = CombinationValues[0];
-                        winnerPlayerId = tempWin.ownerId;
+                        winnerPlayerId = CombinationValues[0].ownerId;
                         isWinnerFinding = true;
                     }
 
@@ -931,14 +924,14 @@ namespace Assets.Games.Poker.Game
         }
         private void AddWinnerObject(int winnerId)
         {
-            GameObject tempGo = Instantiate(WinnerGo, WinnerGo.transform.parent);
-            Transform _tempTransform = tempGo.transform;
+            GameObject winnerGo = Instantiate(WinnerGo, WinnerGo.transform.parent);
+            Transform winnerTransform = winnerGo.transform;
             // The winner label starts 70 units below the player and rises 200 units over 4 seconds
             // before it is destroyed.
-            _tempTransform.position = PlayersController.CurPlayers[winnerId].transform.position - Vector3.up * 70f;
-            _tempTransform.DOLocalMoveY(_tempTransform.localPosition.y + 200f, 4f).OnComplete(() =>
+            winnerTransform.position = PlayersController.CurPlayers[winnerId].transform.position - Vector3.up * 70f;
+            winnerTransform.DOLocalMoveY(winnerTransform.localPosition.y + 200f, 4f).OnComplete(() =>
             {
-                Destroy(tempGo);
+                Destroy(winnerGo);
             });
         }
 
@@ -970,7 +963,7 @@ namespace Assets.Games.Poker.Game
             LoseWinController.ShowWinMenu();
             if (AchievementController.Instance)
             {
-                AchievementController.Instance.CheckAchiv(Assets.MainScripts.Data.AchievementType.GamesPoker);
+                AchievementController.Instance.CheckAchiv(AchievementType.GamesPoker);
             }
             // The player's remaining table money is added to gold after the win menu opens.
             PlayerPokerData.Instance.Gold += PlayersController.Players[PlayerId].AllMoney;

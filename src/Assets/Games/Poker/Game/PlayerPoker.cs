@@ -70,9 +70,9 @@ namespace Assets.Games.Poker.Game
             IsPlayerAllIn = false;
             IsPlayerFold = false;
             OnPlayerWait();
-            foreach (Image imag in CardsImages)
+            foreach (Image cardImage in CardsImages)
             {
-                imag.color = TransparentColor;
+                cardImage.color = TransparentColor;
             }
             Cards.Clear();
         }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.MainScripts;
 using DG.Tweening;
@@ -21,8 +22,8 @@ namespace Assets.Games.Poker.Game
 
         public BotsPokerInfos BotsPokerInfos;
 
-        public System.Collections.Generic.List<PlayerPoker> Players = new System.Collections.Generic.List<PlayerPoker>();
-        public System.Collections.Generic.List<PlayerPoker> CurPlayers = new System.Collections.Generic.List<PlayerPoker>();
+        public List<PlayerPoker> Players = new List<PlayerPoker>();
+        public List<PlayerPoker> CurPlayers = new List<PlayerPoker>();
         private int _playerTutSteps;
 
         public int CurActivePlayerId = -1;
@@ -119,18 +120,18 @@ namespace Assets.Games.Poker.Game
             WaitForSeconds halfTime = new WaitForSeconds(DelayBetweenGoToNextPlayer*0.5f);
             // Dealing starts at the seat after the dealer and wraps, so each CurPlayers entry gets
             // two cards once per iteration.
-            int tempI = CurDillerId;
+            int seat = CurDillerId;
             foreach (PlayerPoker pl in CurPlayers)
             {
-                tempI++;
-                if (tempI >= CurPlayers.Count)
+                seat++;
+                if (seat >= CurPlayers.Count)
                 {
-                    tempI = 0;
+                    seat = 0;
                 }
                 for (int j = 0; j < PlayerCardsCount; j++)
                 {
-                    CurPlayers[tempI].AddCard(GamePokerController.Instance.CardsController.GetCard(),
-                        CurPlayers[tempI].GetComponent<BotPoker>());
+                    CurPlayers[seat].AddCard(GamePokerController.Instance.CardsController.GetCard(),
+                        CurPlayers[seat].GetComponent<BotPoker>());
                     yield return halfTime;
                 }
 
@@ -268,13 +269,13 @@ namespace Assets.Games.Poker.Game
         /// </summary>
         public void SetBlinds()
         {
-            int tempI = CurDillerId;
+            int seat = CurDillerId;
             for (int i = 0; i < 2; i++)
             {
-                tempI = ClampPlayerId(tempI + 1);
+                seat = ClampPlayerId(seat + 1);
                 if (GamePokerController.Instance)
                 {
-                    SetBlind(tempI,
+                    SetBlind(seat,
                         i == 0 ? GamePokerController.Instance.SmallBlind : GamePokerController.Instance.BigBlind);
                 }
 
@@ -283,12 +284,12 @@ namespace Assets.Games.Poker.Game
             {
                 GamePokerController.Instance.CurHighestBet = GamePokerController.Instance.BigBlind;
             }
-            LastRaiseId = ClampPlayerId(tempI + 1);
+            LastRaiseId = ClampPlayerId(seat + 1);
         }
 
-        void SetBlind(int tempI, int bet)
+        void SetBlind(int seat, int bet)
         {
-            CurPlayers[tempI].SetBet(bet);
+            CurPlayers[seat].SetBet(bet);
         }
 
         public void RemovePlayerFromGame(PlayerPoker player)
@@ -479,9 +480,8 @@ namespace Assets.Games.Poker.Game
                 if (i != playerId)
                 {
                     Players[i].SetBotInfo(BotsPokerInfos.GetBotInfo());
-                    float value = Random.value;
                     // About one bot in ten starts with a random gift shown.
-                    if (value < 0.1f)
+                    if (Random.value < 0.1f)
                     {
                         if(!Players[i].GiftImage) continue;
                         Players[i].GiftImage.sprite = PlayerPokerData.Instance.Gifts[Random.Range(0, PlayerPokerData.Instance.Gifts.Count)].GiftSprite;
