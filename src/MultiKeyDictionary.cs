@@ -15,10 +15,10 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
                 Add(key, new Dictionary<T2, T3>());
             }
 
-            Dictionary<T2, T3> _returnval;
-            TryGetValue(key, out _returnval);
+            Dictionary<T2, T3> inner;
+            TryGetValue(key, out inner);
 
-            return _returnval;
+            return inner;
         }
     }
 
@@ -27,14 +27,14 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
     /// </summary>
     public bool ContainsKey(T1 key1, T2 key2)
     {
-        Dictionary<T2, T3> _returnval;
-        TryGetValue(key1, out _returnval);
+        Dictionary<T2, T3> inner;
+        TryGetValue(key1, out inner);
 
-        if (_returnval == null)
+        if (inner == null)
         {
             return false;
         }
 
-        return _returnval.ContainsKey(key2);
+        return inner.ContainsKey(key2);
     }
 }

@@ -268,7 +268,7 @@ namespace Assets.MainScripts
 		}
 
         [HideInInspector]
-        public string[] TesTtext = { "Novice Player", "Small Fry", "Wild Card I", "Bronze Chip I",
+        public string[] RankNames = { "Novice Player", "Small Fry", "Wild Card I", "Bronze Chip I",
             "High Card I", "Trump Card I", "Silver Chip I", "The Jack I", "Golden Chip I", "Gambler",
             "Ace of Clubs", "Light Hand", "Skilled Player", "Big Fish", "Wild Card II", "Bronze Chip II",
             "High Card II", "Trump Card II", "Silver Chip II", "The Jack II", "Golden Chip II",
@@ -286,7 +286,7 @@ namespace Assets.MainScripts
 
             foreach (var player in LevelPlayerData.LevelPlayer)
             {
-                player.Rank = TesTtext[i];
+                player.Rank = RankNames[i];
                 if (i > 0)
                 {
                     player.Reward = gold;

@@ -64,14 +64,14 @@ namespace Assets.MainScripts
 			MoneyText.text = Singleton<GameData>.Instance.Gold.ToString();
 
 			// CurrentVip is -1 when the player has no VIP level, which makes this test true.
-			if (Singleton<GameData>.Instance.CurrentVip + 1 == 0)
+			if (Singleton<GameData>.Instance.CurrentVip == -1)
 			{
 				VipLvlText.text = "None";
 			}
 			else
 			{
 				VipLvlText.text = Singleton<GameData>.Instance.VipPlayerData
-					.LevelPlayer[Singleton<GameData>.Instance.CurrentVip].Name.ToString();
+					.LevelPlayer[Singleton<GameData>.Instance.CurrentVip].Name;
 			}
 
 			CurrentExpText.text = (Singleton<GameData>.Instance.CurrentLvl + 1).ToString();

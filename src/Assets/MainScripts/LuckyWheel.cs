@@ -89,9 +89,9 @@ namespace Assets.MainScripts
             {
                 var defDateTime = GetDateTime("dateTimeWheel", DateTime.Now);
 
-                var f1 = DateTime.Now - defDateTime;
+                var timeAway = DateTime.Now - defDateTime;
 
-                Singleton<GameData>.Instance.WheelTimer -= (int)f1.TotalSeconds;
+                Singleton<GameData>.Instance.WheelTimer -= (int)timeAway.TotalSeconds;
             }
             else
             {

@@ -82,9 +82,9 @@ namespace Assets.MainScripts
             {
                 var defDateTime = GetDateTime("dateTime", System.DateTime.Now);
 
-                var f1 = System.DateTime.Now - defDateTime;
+                var timeAway = System.DateTime.Now - defDateTime;
 
-                Singleton<GameData>.Instance.BonusTimer -= (int)f1.TotalSeconds;
+                Singleton<GameData>.Instance.BonusTimer -= (int)timeAway.TotalSeconds;
             }
             else
             {

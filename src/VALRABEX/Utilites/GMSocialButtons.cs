@@ -77,8 +77,8 @@ public class GMSocialButtons : MonoBehaviour
         string marketUrl = string.Empty;
         // Takes the first ten characters. A shorter identifier is used whole, so it can never
         // match a case and falls to the default.
-        string few_prefix = bundle.Length >= 10 ? bundle.Substring(0, 10) : bundle;
-        switch (few_prefix)
+        string prefix = bundle.Length >= 10 ? bundle.Substring(0, 10) : bundle;
+        switch (prefix)
         {
             case "com.gamema":
                 marketUrl += "http://publisher-a.example/privacy/";

@@ -47,9 +47,7 @@ namespace Assets.MainScripts.Data
 
                 save.Achivs = Singleton<GameData>.Instance.AchievemntsData.Achievements.ToList();
 
-                var avatars = Singleton<GameData>.Instance.AvatarsData.Avatars.Select(t => new AvatarsData.AvatarsSavePlayer(t.Cost, t.IsBought)).ToList();
-
-                save.Avatars = avatars;
+                save.Avatars = Singleton<GameData>.Instance.AvatarsData.Avatars.Select(t => new AvatarsData.AvatarsSavePlayer(t.Cost, t.IsBought)).ToList();
 
                 bf.Serialize(file, save);
             }
