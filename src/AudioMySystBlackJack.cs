@@ -5,29 +5,29 @@ public class AudioMySystBlackJack : MonoBehaviour {
 
     public AudioClip win;
     public AudioClip winPlayer;
-    private static AudioMySystBlackJack aS;
+    private static AudioMySystBlackJack instance;
 
     void Start() {
-        aS = this;
+        instance = this;
     }
 
     /// <summary>
-    /// Throws if no instance has run Start yet, because aS is assigned only there.
+    /// Throws if no instance has run Start yet, because instance is assigned only there.
     /// </summary>
-    public static void PlayOneS(string n)
+    public static void PlayOneS(string soundName)
     {
-        aS.PlayOne(n);
+        instance.PlayOne(soundName);
            
     }
 
-    void PlayOne(string n)
+    void PlayOne(string soundName)
     {
         // Only "win" and "winPlayer" play a sound. Any other name is ignored.
-        if (n == "win")
+        if (soundName == "win")
         {
             GetComponent<AudioSource>().PlayOneShot(win, 3f);
         }
-        if(n == "winPlayer")
+        if(soundName == "winPlayer")
         {
             GetComponent<AudioSource>().PlayOneShot(winPlayer, 1.9f);
         }

@@ -38,10 +38,10 @@ public class IndicatorVideoPoker : MonoBehaviour
         OnValidate();
     }
 
-    void SetOrderAndLayer(Renderer obj, int l, int o)
+    void SetOrderAndLayer(Renderer obj, int layer, int order)
     {
-        obj.sortingOrder = o;
-        obj.sortingLayerID = l;
+        obj.sortingOrder = order;
+        obj.sortingLayerID = layer;
     }
 
     public enum Anchor

@@ -20,8 +20,8 @@ public class PBarVideoPoker : MonoBehaviour
         // up children again.
         if (started)
             return;
-        fillRender = transform.gameObject.transform.Find("_Fill").GetComponent<Renderer>() as SpriteRenderer;
-        backRender = transform.gameObject.transform.Find("_Back").GetComponent<Renderer>() as SpriteRenderer;
+        fillRender = transform.Find("_Fill").GetComponent<SpriteRenderer>();
+        backRender = transform.Find("_Back").GetComponent<SpriteRenderer>();
         Validate();
         started = true;
     }

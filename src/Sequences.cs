@@ -8,18 +8,18 @@ public class Sequences : MonoBehaviour
 
     private void Start()
     {
-        Sequence sequence = DG.Tweening.DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
 
         // Example 1
-        sequence.Append(DG.Tweening.ShortcutExtensions.DOMoveY(target, 2.0f, 1));
+        sequence.Append(target.DOMoveY(2.0f, 1));
         // Join runs the rotation alongside the preceding move instead of after it.
-        sequence.Join(DG.Tweening.ShortcutExtensions.DORotate(target, new Vector3(0, 135, 0), 1));
-        sequence.Append(DG.Tweening.ShortcutExtensions.DOScaleY(target, 0.2f, 1));
+        sequence.Join(target.DORotate(new Vector3(0, 135, 0), 1));
+        sequence.Append(target.DOScaleY(0.2f, 1));
         // Inserted at time 0 and spanning the whole current duration, so the sideways move
         // overlaps every earlier step.
-        sequence.Insert(0.0f, DG.Tweening.TweenSettingsExtensions.SetRelative(DG.Tweening.ShortcutExtensions.DOMoveX(target, 4.0f, sequence.Duration())));
+        sequence.Insert(0.0f, target.DOMoveX(4.0f, sequence.Duration()).SetRelative());
 
         // The sequence plays 4 times with yoyo, so it ends back at its starting state.
-        DG.Tweening.TweenSettingsExtensions.SetLoops(sequence, 4, DG.Tweening.LoopType.Yoyo);
+        sequence.SetLoops(4, LoopType.Yoyo);
     }
 }

@@ -140,8 +140,8 @@ namespace VALRABEX.Plugins.Rewards
         public void AddMoney(int count)
         {
             // Paying out also restarts the lucky wheel timer.
-            Singleton<Assets.MainScripts.GameManager>.Instance.AddMoney(count);
-            Singleton<Assets.MainScripts.LuckyWheel>.Instance.StartLuckyTimer();
+            Singleton<GameManager>.Instance.AddMoney(count);
+            Singleton<LuckyWheel>.Instance.StartLuckyTimer();
             Debug.Log("Добавлено " + count + " монет");
         }
     }

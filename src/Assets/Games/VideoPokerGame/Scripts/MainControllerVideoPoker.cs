@@ -100,7 +100,7 @@ namespace Assets.Games.VideoPokerGame.Scripts
         {
             int newSuit;
             int newValue;
-            bool vacant;
+            bool taken;
 
             // Suit 0..3, value 1..13, since the int Random.Range excludes its upper bound. The
             // roll repeats until no card in the hand has that suit and value, so a hand never
@@ -110,8 +110,8 @@ namespace Assets.Games.VideoPokerGame.Scripts
             {
                 newSuit = UnityEngine.Random.Range(0, 4);
                 newValue = UnityEngine.Random.Range(1, 14);
-                vacant = Cards.Any(t => t.Suit == newSuit && t.Value == newValue);
-            } while (vacant);
+                taken = Cards.Any(t => t.Suit == newSuit && t.Value == newValue);
+            } while (taken);
 
             card.Create(newSuit, newValue);
         }
@@ -132,13 +132,13 @@ namespace Assets.Games.VideoPokerGame.Scripts
 
             yield return new WaitForSeconds(0.2f);
 
-            foreach (var t in Cards)
+            foreach (var card in Cards)
             {
-                Generate_new_card(t);
-                t.Hold = false;
-                t.IsOpen = true;
-                t.Used = true;
-                t.ChangeSprite();
+                Generate_new_card(card);
+                card.Hold = false;
+                card.IsOpen = true;
+                card.Used = true;
+                card.ChangeSprite();
                 yield return new WaitForSeconds(0.1f);
             }
 
@@ -156,23 +156,23 @@ namespace Assets.Games.VideoPokerGame.Scripts
 
             
 
-            foreach (var t in Cards)
+            foreach (var card in Cards)
             {
-                if (!t.Hold)
+                if (!card.Hold)
                 {
-                    Generate_new_card(t);
-                    t.Hold = false;
-                    t.IsOpen = true;
-                    t.disable_hold();
+                    Generate_new_card(card);
+                    card.Hold = false;
+                    card.IsOpen = true;
+                    card.disable_hold();
                     yield return new WaitForSeconds(0.1f);
-                    t.ChangeSprite();
+                    card.ChangeSprite();
                 }
                 else
                 {
                     yield return new WaitForSeconds(0.2f);
-                    t.ChangeSprite();
+                    card.ChangeSprite();
                 }
-                t.Used = false;
+                card.Used = false;
             }
 
             yield return new WaitForSeconds(0.4f);
@@ -266,11 +266,9 @@ namespace Assets.Games.VideoPokerGame.Scripts
 
         public void bet_incr(int number)
         {
-            long amount = 0;
-
             // Each raise is capped at what the money leaves above the bet. With number 100 and 60
             // left the bet grows by 60, and with nothing left by nothing.
-            amount = number > StaticDataVideoPoker.Instance.Money - bet ? StaticDataVideoPoker.Instance.Money - bet : number;
+            long amount = number > StaticDataVideoPoker.Instance.Money - bet ? StaticDataVideoPoker.Instance.Money - bet : number;
             bet += amount;
             BetText.text = bet.ToString();
             GameObject.Find("Bet").GetComponent<AudioSource>().Play();
