@@ -54,7 +54,7 @@ namespace Assets.Games.Poker.Game
         /// </summary>
         public void StopAllAudioSource()
         {
-            var audioSources = (from audioSource in FindObjectsOfType<AudioSource>() select audioSource).ToList();
+            var audioSources = FindObjectsOfType<AudioSource>().ToList();
             for (int i = 0; i < audioSources.Count; i++)
             {
                 audioSources[i].Stop();

@@ -56,7 +56,7 @@ namespace Assets.Games.VideoPokerGame.Scripts.Data
                 {
                     // Gold is narrowed to int here, so a balance beyond int range cannot be
                     // carried over.
-                    Singleton<StaticDataVideoPoker>.Instance.Money = BigInteger.ToInt32(GameData.Instance.Gold);
+                    Singleton<StaticDataVideoPoker>.Instance.Money = Convert.ToInt32(GameData.Instance.Gold);
                 };
             }
         }
