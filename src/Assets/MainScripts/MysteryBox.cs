@@ -61,12 +61,12 @@ namespace Assets.MainScripts
             if (!PlayerPrefs.HasKey(_name))
                 SetString(_name, _defaultValue);
 
-            return PlayerPrefs.GetString(string.Format("{0}", _name), _defaultValue);
+            return PlayerPrefs.GetString(_name, _defaultValue);
         }
 
         public static void SetString(string _name, string _value)
         {
-            PlayerPrefs.SetString(string.Format("{0}", _name), _value);
+            PlayerPrefs.SetString(_name, _value);
             PlayerPrefs.Save();
         }
         
