@@ -29,6 +29,7 @@ public class CombinationsController : MonoBehaviour
     private int twoCount;
     public int streetStartCardValue = -1;
     private int[] streets;
+    private int suitedStreetTop = -1;
 
     /// <summary>
     /// The checks run from weakest to strongest and each overwrites curCombinationRange, so the
@@ -59,6 +60,7 @@ public class CombinationsController : MonoBehaviour
         this.FindStreet();
 
         this.isFiveCardOneSuit = this.CheckFiveCardOneSuit();
+        this.suitedStreetTop = this.FindSuitedStreet();
 
         this.curCombinationRange = 0;
         this.CheckPair();
@@ -255,7 +257,7 @@ public class CombinationsController : MonoBehaviour
     private void CheckRoyalFlush()
     {
         // Requires a straight up to the ace (12) within the flush suit.
-        if (!(this.isFiveCardOneSuit && this.FindSuitedStreet() == 12))
+        if (!(this.isFiveCardOneSuit && this.suitedStreetTop == 12))
         {
             return;
         }
@@ -266,8 +268,7 @@ public class CombinationsController : MonoBehaviour
     private void CheckStraightFlush()
     {
         // Any straight within the flush suit other than the ace-high one.
-        int suitedStreet = this.FindSuitedStreet();
-        if (!(this.isFiveCardOneSuit && suitedStreet != 12 && suitedStreet != -1))
+        if (!(this.isFiveCardOneSuit && this.suitedStreetTop != 12 && this.suitedStreetTop != -1))
         {
             return;
         }
